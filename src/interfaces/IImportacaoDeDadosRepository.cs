@@ -1,0 +1,10 @@
+using Domain.Integracao;
+
+namespace Domain.interfaces
+{
+    public interface IImportacaoDeDadosRepository
+    {
+        void SalvaImportacao(ImportacaoDeDadosBO importacao);
+        void ExcluiImportacao(int idImportacao);
+    }
+}

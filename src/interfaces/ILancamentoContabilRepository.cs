@@ -1,0 +1,52 @@
+using Domain.ContabilidadeGerencial;
+using Domain.entity;
+using DataTransfer.DTO;
+using System;
+using System.Collections.Generic;
+
+namespace Domain.interfaces
+{
+    public interface ILancamentoContabilRepository
+    {
+        #region Consultas
+
+        List<LancamentoContabilBO> Lista(IEnumerable<int> idsLancamentos);
+        List<LancamentoContabilBO> Lista(string origem, IEnumerable<int> idsOrigens);
+        List<LancamentoContabilBO> Lista(string origem, int idOrigem);
+        List<LancamentoContabilBO> Lista(List<string> origens, DateTime dataInicial);
+        List<LancamentoContabilBO> Lista(int idEmpresa, DateTime dataInicial, DateTime dataFinal);
+        List<LancamentoContabilBO> ListaLancamentosDeVariacaoCambialARealizar(string tipoDeDocumento, string origem, int idMoeda);
+        List<LancamentoContabilBO> ListaLancamentosDeVariacaoCambialARealizar(IEnumerable<ContaAReceber> contasAReceber);
+        List<LancamentoContabilBO> ListaLancamentosDeBateladasDeRacao(int idLocalDeArmazenagem, int idItemDeEstoque, DateTime? dataInicial, DateTime? dataFinal);
+        List<LancamentoContabilBO> ListaLancamentosDeContaAReceberVinculadasANotasFiscaisDeServicos(int? idFatura);
+        List<LancamentoContabilBO> ListaLancamentosDeContaAReceberVinculadasARecibosDeServicos(int? idFatura);
+        List<LancamentoContabilBO> ListaLancamentosDeNotaDeDebito(int? idFatura);
+        List<LancamentoContabilBO> ListaProvisoesDoFinanciamento(int idContratoDeFinanciamento);
+        List<LancamentoContabilBO> ListaLiberacoesDoFinanciamento(int idContratoDeFinanciamento);
+        List<LancamentoContabilBO> ListaLancamentosDeContaAReceberOriginadosEmFaturaEContabilizadosPelasNFsDeVenda(int? idFatura);
+        List<int> ListaIds(string origem, IEnumerable<int> idsOrigens);
+        LancamentoContabilBO Consulta(int id);
+        LancamentoContabilBO Consulta(string origem, int idOrigem);
+
+        #endregion
+
+        #region Gravação
+
+        void Salva(LancamentoContabilBO lancamento);
+        void Salva(IEnumerable<LancamentoContabilBO> lancamentos);
+        void SalvaConciliacao(ConciliacaoDeRazaoContabilDTO conciliacao);
+        void AtualizaImovelRural(IEnumerable<LancamentoContabilBO.Partida> partidas);
+
+        #endregion
+
+        #region Exclusão
+
+        void Exclui(string origem, int idOrigem);
+        void Exclui(string origem, IEnumerable<int> idsOrigens);
+        void Exclui(IEnumerable<LancamentoContabilBO> lancamentos);
+        void Exclui(IEnumerable<int> idsLancamentos);
+        void Exclui(int idLancamento);
+
+        #endregion
+    }
+}

@@ -1,0 +1,14 @@
+using Domain.Financeiro;
+using System.Collections.Generic;
+
+namespace Domain.interfaces
+{
+    public interface IMoedaRepository
+    {
+        void CriaPool();
+        List<MoedaBO> ListaMoedas();
+        MoedaBO ConsultaMoeda(int id);
+        void SalvaMoeda(MoedaBO moeda);
+        void ExcluiMoeda(int id);
+    }
+}
