@@ -1,0 +1,9 @@
+using Domain.interfaces;
+
+namespace Domain.service
+{
+  public class BasicService
+  {
+    protected IRepositorio repositorio;
+  }
+}
