@@ -25,5 +25,9 @@ namespace Domain
     }
 
     protected void OnFieldChanged(string nome) => OnPropertyChanged(nome);
+
+    protected void NotifyPropertyChanged(string nome) => OnPropertyChanged(nome);
+
+    protected void NotificaPropriedadeAlterada(string nome) => OnPropertyChanged(nome);
   }
 }

@@ -2,19 +2,11 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Text;
-using Domain.cORP.BO;
-using Domain.cORP.BO.Spreadsheets;
-using Domain.Extensions;
 using Domain.interfaces;
 using Constants;
 using Constants.VO;
-using Infra.Data;
-using Infra.Decryption;
-using Infra.Encryption;
-using Infra.Security;
 using Infra.TypeExtension;
 using Newtonsoft.Json;
-using DataTransfer.ExtentionMethods;
 using DataTransfer.DTO;
 
 namespace Domain.Financeiro
@@ -347,7 +339,7 @@ namespace Domain.Financeiro
                         CodigoDoBanco = contaCorrente.Banco.Codigo.ToInt(),
                         CodigoDoLote = codigoDoLote,
                         TipoDeRegistro = 3,
-                        NumeroDoRegistro = codigoDoRegistro,
+                        NumeroDoRegistro = ++codigoDoRegistro,
                         Segmento = "B",
                         TipoDeChave = fornecedor.DadosPix.TipoDeChave,
                         TipoDeInscricaoDoFavorecido = fornecedor.Juridica ? 2 : 1,

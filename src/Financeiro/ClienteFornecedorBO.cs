@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using Infra.repositorios.repUtils;
+
+namespace Domain.Financeiro
+{
+  public class ClienteFornecedorBO : BasicBO
+  {
+    private string nome;
+    public string Nome { get => nome; set { if (nome == value) return; nome = value; OnPropertyChanged(PropertyNames.Nome); } }
+
+    private string cnpjCpf;
+    public string CnpjCpf { get => cnpjCpf; set { if (cnpjCpf == value) return; cnpjCpf = value; OnPropertyChanged(PropertyNames.CnpjCpf); } }
+
+    private bool juridica;
+    public bool Juridica { get => juridica; set { if (juridica == value) return; juridica = value; OnPropertyChanged(PropertyNames.Juridica); } }
+
+    private string logradouro;
+    public string Logradouro { get => logradouro; set { if (logradouro == value) return; logradouro = value; OnPropertyChanged(PropertyNames.Logradouro); } }
+
+    private string numero;
+    public string Numero { get => numero; set { if (numero == value) return; numero = value; OnPropertyChanged(PropertyNames.Numero); } }
+
+    private string complemento;
+    public string Complemento { get => complemento; set { if (complemento == value) return; complemento = value; OnPropertyChanged(PropertyNames.Complemento); } }
+
+    private string bairro;
+    public string Bairro { get => bairro; set { if (bairro == value) return; bairro = value; OnPropertyChanged(PropertyNames.Bairro); } }
+
+    private string cep;
+    public string Cep { get => cep; set { if (cep == value) return; cep = value; OnPropertyChanged(PropertyNames.Cep); } }
+
+    private string emailNotificacaoPagamentos;
+    public string EmailNotificacaoPagamentos { get => emailNotificacaoPagamentos; set { if (emailNotificacaoPagamentos == value) return; emailNotificacaoPagamentos = value; OnPropertyChanged(PropertyNames.EmailNotificacaoPagamentos); } }
+
+    public bool IsPessoaJuridica => Juridica;
+
+    public DadosPixBO DadosPix { get; } = new DadosPixBO();
+
+    public List<ContaCorrente> ContasCorrentes { get; set; } = new List<ContaCorrente>();
+
+    private int idMunicipio;
+    public int IdMunicipio { get => idMunicipio; set { if (idMunicipio == value) return; idMunicipio = value; municipio = null; OnPropertyChanged(PropertyNames.IdMunicipio); } }
+
+    private MunicipioBO municipio;
+    public MunicipioBO Municipio
+    {
+      get
+      {
+        if (municipio != null) return municipio;
+        municipio = repositorio.Municipios.ConsultaMunicipio(idMunicipio);
+        if (municipio == null) throw new Exception($"Município {idMunicipio} não encontrado!");
+        municipio.Repositorio = municipio.Repositorio ?? repositorio;
+        return municipio;
+      }
+    }
+
+    public class DadosPixBO : BasicBO
+    {
+      private string chave;
+      public string Chave { get => chave; set { if (chave == value) return; chave = value; OnPropertyChanged(PropertyNames.Chave); } }
+
+      private string tipoDeChave;
+      public string TipoDeChave { get => tipoDeChave; set { if (tipoDeChave == value) return; tipoDeChave = value; OnPropertyChanged(PropertyNames.TipoDeChave); } }
+
+      private int? idBanco;
+      public int? IdBanco { get => idBanco; set { if (idBanco == value) return; idBanco = value; OnPropertyChanged(PropertyNames.IdBanco); } }
+
+      private BancoBO banco;
+      public BancoBO Banco { get => banco; set { if (banco == value) return; banco = value; OnPropertyChanged(PropertyNames.Banco); } }
+    }
+
+    // Conta bancária do cliente/fornecedor, com agência e conta já separadas dos seus dígitos verificadores.
+    public class ContaCorrente : BasicBO
+    {
+      private BancoBO banco;
+      public BancoBO Banco { get => banco; set { if (banco == value) return; banco = value; OnPropertyChanged(PropertyNames.Banco); } }
+
+      private int codigoAgenciaSemDigitoVerificador;
+      public int CodigoAgenciaSemDigitoVerificador { get => codigoAgenciaSemDigitoVerificador; set { if (codigoAgenciaSemDigitoVerificador == value) return; codigoAgenciaSemDigitoVerificador = value; OnPropertyChanged(PropertyNames.CodigoAgenciaSemDigitoVerificador); } }
+
+      private string digitoVerificadorDaAgencia;
+      public string DigitoVerificadorDaAgencia { get => digitoVerificadorDaAgencia; set { if (digitoVerificadorDaAgencia == value) return; digitoVerificadorDaAgencia = value; OnPropertyChanged(PropertyNames.DigitoVerificadorDaAgencia); } }
+
+      private long numeroContaSemDigitoVerificador;
+      public long NumeroContaSemDigitoVerificador { get => numeroContaSemDigitoVerificador; set { if (numeroContaSemDigitoVerificador == value) return; numeroContaSemDigitoVerificador = value; OnPropertyChanged(PropertyNames.NumeroContaSemDigitoVerificador); } }
+
+      private string digitoVerificadorDaConta;
+      public string DigitoVerificadorDaConta { get => digitoVerificadorDaConta; set { if (digitoVerificadorDaConta == value) return; digitoVerificadorDaConta = value; OnPropertyChanged(PropertyNames.DigitoVerificadorDaConta); } }
+
+      private string digitoVerificadorDaAgenciaConta;
+      public string DigitoVerificadorDaAgenciaConta { get => digitoVerificadorDaAgenciaConta; set { if (digitoVerificadorDaAgenciaConta == value) return; digitoVerificadorDaAgenciaConta = value; OnPropertyChanged(PropertyNames.DigitoVerificadorDaAgenciaConta); } }
+
+      private string tipoDeConta;
+      public string TipoDeConta { get => tipoDeConta; set { if (tipoDeConta == value) return; tipoDeConta = value; OnPropertyChanged(PropertyNames.TipoDeConta); } }
+    }
+  }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Globalization;
+using System.Linq;
+
+namespace Infra.TypeExtension
+{
+  public static class TypeExtensions
+  {
+    private static readonly CultureInfo ptBR = CultureInfo.GetCultureInfo("pt-BR");
+
+    // Texto inválido, vazio ou grande demais vale 0.
+    public static int ToInt(this string texto)
+    {
+      return int.TryParse(texto?.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out var valor) ? valor : 0;
+    }
+
+    public static long ToLong(this string texto)
+    {
+      return long.TryParse(texto?.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out var valor) ? valor : 0L;
+    }
+
+    // Aceita "1234.56" e o formato brasileiro "1.234,56"; texto inválido ou vazio vale 0.
+    public static decimal ToDecimal(this string texto)
+    {
+      var t = texto?.Trim();
+      var cultura = t != null && t.Contains(",") ? ptBR : CultureInfo.InvariantCulture;
+      return decimal.TryParse(t, NumberStyles.Number, cultura, out var valor) ? valor : 0M;
+    }
+
+    public static DateTime? ToDateTime(this string texto, string formato)
+    {
+      return DateTime.TryParseExact(texto?.Trim(), formato, CultureInfo.InvariantCulture, DateTimeStyles.None, out var data) ? data : (DateTime?)null;
+    }
+
+    public static string Right(this string texto, int tamanho)
+    {
+      return texto == null || texto.Length <= tamanho ? texto : texto.Substring(texto.Length - tamanho);
+    }
+
+    public static string RemoveRight(this string texto, int tamanho)
+    {
+      return texto == null || texto.Length <= tamanho ? string.Empty : texto.Substring(0, texto.Length - tamanho);
+    }
+
+    public static string Truncate(this string texto, int tamanhoMaximo)
+    {
+      return texto == null || texto.Length <= tamanhoMaximo ? texto : texto.Substring(0, tamanhoMaximo);
+    }
+
+    // Só os dígitos: "12.345.678/0001-95" → "12345678000195"; null → "".
+    public static string DesformataCnpjCpf(this string texto)
+    {
+      return new string((texto ?? string.Empty).Where(char.IsDigit).ToArray());
+    }
+  }
+}

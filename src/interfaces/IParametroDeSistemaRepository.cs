@@ -1,0 +1,7 @@
+namespace Domain.interfaces
+{
+  public interface IParametroDeSistemaRepository
+  {
+    int ValorDeParametroAsInt(string nomeDoParametro);
+  }
+}
