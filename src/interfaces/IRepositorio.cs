@@ -5,11 +5,17 @@ namespace Domain.interfaces
     IAnoAgricolaRepository AnosAgricolas { get; }
     ICentroDeCustoRepository CentrosDeCustos { get; }
     IClienteFornecedorRepository ClientesFornecedores { get; }
+    IItemDeEstoqueRepository ItensDeEstoque { get; }
+    IItemDeImobilizadoRepository ItensDoImobilizado { get; }
     ILancamentoContabilRepository LancamentosContabeis { get; }
     ILavouraRepository Lavouras { get; }
+    ILocalDeArmazenagemRepository LocaisDeArmazenagem { get; }
     IMunicipioRepository Municipios { get; }
+    IOperacaoAgricolaRepository OperacoesAgricolas { get; }
+    IOperadorRepository Operadores { get; }
     IParametroDeSistemaRepository ParametrosDeSistema { get; }
     IUnidadeDeNegocioRepository UnidadesDeNegocio { get; }
+    IUsuarioRepository Usuarios { get; }
 
     void SubmitChanges();
   }

@@ -32,6 +32,8 @@ namespace Infra.TypeExtension
       return DateTime.TryParseExact(texto?.Trim(), formato, CultureInfo.InvariantCulture, DateTimeStyles.None, out var data) ? data : (DateTime?)null;
     }
 
+    public static DateTime? ToDate(this string texto) => texto.ToDateTime("dd/MM/yyyy");
+
     public static string Right(this string texto, int tamanho)
     {
       return texto == null || texto.Length <= tamanho ? texto : texto.Substring(texto.Length - tamanho);

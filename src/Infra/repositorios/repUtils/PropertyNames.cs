@@ -3,6 +3,7 @@ namespace Infra.repositorios.repUtils
   public static class PropertyNames
   {
     public const string Area = "Area";
+    public const string ArmazenaCombustivel = "ArmazenaCombustivel";
     public const string Ativa = "Ativa";
     public const string Bairro = "Bairro";
     public const string Banco = "Banco";
@@ -15,12 +16,15 @@ namespace Infra.repositorios.repUtils
     public const string CodigoAgenciaSemDigitoVerificador = "CodigoAgenciaSemDigitoVerificador";
     public const string CodigoDeBarras = "CodigoDeBarras";
     public const string CodigoDoConvenioDePagamentos = "CodigoDoConvenioDePagamentos";
+    public const string CodigoNuntec = "CodigoNuntec";
     public const string Complemento = "Complemento";
+    public const string ConsomeCombustivel = "ConsomeCombustivel";
     public const string ContaAPagar = "ContaAPagar";
     public const string ContaCorrente = "ContaCorrente";
     public const string DataDeRealizacao = "DataDeRealizacao";
     public const string DataDeReferencia = "DataDeReferencia";
     public const string DataDeValidade = "DataDeValidade";
+    public const string DataEHora = "DataEHora";
     public const string DataFinal = "DataFinal";
     public const string DataInicial = "DataInicial";
     public const string DataReferencia = "DataReferencia";
@@ -35,6 +39,7 @@ namespace Infra.repositorios.repUtils
     public const string Estado = "Estado";
     public const string FormaDeCobranca = "FormaDeCobranca";
     public const string Historico = "Historico";
+    public const string HorimetroOdometro = "HorimetroOdometro";
     public const string IdAnoAgricola = "IdAnoAgricola";
     public const string IdAutorizacao = "IdAutorizacao";
     public const string IdBanco = "IdBanco";
@@ -47,9 +52,12 @@ namespace Infra.repositorios.repUtils
     public const string IdEtapaDeProducao = "IdEtapaDeProducao";
     public const string IdFornecedor = "IdFornecedor";
     public const string IdItemDeEstoque = "IdItemDeEstoque";
+    public const string IdItemDeImobilizado = "IdItemDeImobilizado";
     public const string IdLocalDeArmazenagem = "IdLocalDeArmazenagem";
     public const string IdMunicipio = "IdMunicipio";
     public const string IdNatureza = "IdNatureza";
+    public const string IdOperacao = "IdOperacao";
+    public const string IdOperador = "IdOperador";
     public const string IdOrigem = "IdOrigem";
     public const string IdUnidade = "IdUnidade";
     public const string IdUnidadeDeNegocio = "IdUnidadeDeNegocio";
@@ -57,6 +65,7 @@ namespace Infra.repositorios.repUtils
     public const string IdUnidadeMae = "IdUnidadeMae";
     public const string IdUsuario = "IdUsuario";
     public const string IdVinculo = "IdVinculo";
+    public const string InfoCombustivel = "InfoCombustivel";
     public const string IsAtiva = "IsAtiva";
     public const string IsJuridica = "IsJuridica";
     public const string Juridica = "Juridica";
@@ -67,6 +76,7 @@ namespace Infra.repositorios.repUtils
     public const string NumeroDeLancamentos = "NumeroDeLancamentos";
     public const string NumeroDoArquivoDePagamentos = "NumeroDoArquivoDePagamentos";
     public const string Origem = "Origem";
+    public const string Quantidade = "Quantidade";
     public const string QuantidadeProduzida = "QuantidadeProduzida";
     public const string RazaoSocial = "RazaoSocial";
     public const string SistemaDeContabilidade = "SistemaDeContabilidade";

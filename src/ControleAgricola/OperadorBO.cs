@@ -1,0 +1,6 @@
+namespace Domain.ControleAgricola
+{
+  public class OperadorBO : BasicBO
+  {
+  }
+}
