@@ -29,5 +29,9 @@ namespace Domain
     protected void NotifyPropertyChanged(string nome) => OnPropertyChanged(nome);
 
     protected void NotificaPropriedadeAlterada(string nome) => OnPropertyChanged(nome);
+
+    protected void Changed(string nome) => OnPropertyChanged(nome);
+
+    protected void ManageDirty(string nome) => OnPropertyChanged(nome);
   }
 }

@@ -1,11 +1,5 @@
-using Constants.SefazIntegracao.Nfe;
 using DataTransfer;
 using DataTransfer.DTO;
-using DataTransfer.Estoques.Enums;
-using DataTransfer.Infinity.Estoques;
-using Infra;
-using Infra.FabricasParams;
-using Infra.Repositorios.Infinity;
 using System;
 using System.Collections.Generic;
 

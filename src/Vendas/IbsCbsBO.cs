@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using DataTransfer.DTO.IbsCbsIsDTO;
 using Domain.interfaces;
-using Infra.webAPI;
 using Constants.EnumsIntegrador;
 
 // 2025-12-30 RTC 9041 - Criar entidade tb_impostos_ibs_cbs para acomodar a reforma tributária da receita federal

@@ -4,6 +4,7 @@ namespace Domain.interfaces
   {
     IAnoAgricolaRepository AnosAgricolas { get; }
     ICentroDeCustoRepository CentrosDeCustos { get; }
+    IClasseTributariaRepository ClassesTributarias { get; }
     IClienteFornecedorRepository ClientesFornecedores { get; }
     IItemDeEstoqueRepository ItensDeEstoque { get; }
     IItemDeImobilizadoRepository ItensDoImobilizado { get; }
@@ -14,6 +15,7 @@ namespace Domain.interfaces
     IOperacaoAgricolaRepository OperacoesAgricolas { get; }
     IOperadorRepository Operadores { get; }
     IParametroDeSistemaRepository ParametrosDeSistema { get; }
+    ISituacaoTributariaRepository SituacoesTributarias { get; }
     IUnidadeDeNegocioRepository UnidadesDeNegocio { get; }
     IUsuarioRepository Usuarios { get; }
 
