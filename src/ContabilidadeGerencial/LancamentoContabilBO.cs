@@ -33,6 +33,8 @@ namespace Domain.ContabilidadeGerencial
 
     public List<Partida> Partidas { get; } = new List<Partida>();
 
+    public IEnumerable<Partida> Debitos => Partidas.Where(p => p.ValorDebito.HasValue);
+
     public void AdicionaPartida(Partida partida)
     {
       partida.Repositorio = partida.Repositorio ?? repositorio;
@@ -59,6 +61,23 @@ namespace Domain.ContabilidadeGerencial
     public void RemovePartidasZeradas()
     {
       Partidas.RemoveAll(p => (p.ValorDebito ?? 0M) == 0M && (p.ValorCredito ?? 0M) == 0M);
+    }
+
+    // Junta numa só as partidas do mesmo lado com a mesma conta, centro de custos, unidade de negócio, cliente/fornecedor e vínculo.
+    public void ConsolidaPartidas()
+    {
+      var consolidadas = Partidas
+        .GroupBy(p => new { Debito = p.ValorDebito.HasValue, p.IdContaContabil, p.IdCentroDeCustos, p.IdUnidadeDeNegocios, p.IdClienteFornecedor, p.TipoDeVinculo, p.IdVinculo })
+        .Select(g =>
+        {
+          var partida = g.First();
+          partida.ValorDebito = g.Key.Debito ? g.Sum(p => p.ValorDebito) : null;
+          partida.ValorCredito = g.Key.Debito ? null : g.Sum(p => p.ValorCredito);
+          return partida;
+        })
+        .ToList();
+      Partidas.Clear();
+      Partidas.AddRange(consolidadas);
     }
 
     public void Valida()

@@ -9,5 +9,8 @@ namespace Domain.Estoques
 
     private bool armazenaCombustivel;
     public bool ArmazenaCombustivel { get => armazenaCombustivel; set { if (armazenaCombustivel == value) return; armazenaCombustivel = value; OnPropertyChanged(PropertyNames.ArmazenaCombustivel); } }
+
+    private int? idUnidadeDeNegocio;
+    public int? IdUnidadeDeNegocio { get => idUnidadeDeNegocio; set { if (idUnidadeDeNegocio == value) return; idUnidadeDeNegocio = value; OnPropertyChanged(PropertyNames.IdUnidadeDeNegocio); } }
   }
 }

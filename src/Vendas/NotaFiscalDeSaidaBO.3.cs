@@ -3,23 +3,11 @@ using System.Linq;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using Domain.Financeiro;
-using Domain.Utils;
-using Infra.Repositorios;
 using Domain.ContabilidadeGerencial;
 using Domain.Estoques;
-using Domain.Exceptions;
-using Infra.FabricasParams;
 using DataTransfer.DTO;
-using DataTransfer.DTO.NotaFiscalDeEntradaDTO;
-using DataTransfer.Impostos;
-using DataTransfer.Impostos.IPI;
 using Domain.Servicos;
-using Constants.Arredondamento;
-using Infra;
 using Newtonsoft.Json;
-using RemoteMobileDataTransfer.DTO;
-using Domain.Cadastros;
-using Constants.Arredondamento.Estrategias;
 
 namespace Domain.Vendas
 {

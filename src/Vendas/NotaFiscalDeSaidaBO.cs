@@ -2,7 +2,6 @@ using Domain.Agricultura;
 using Domain.ContabilidadeGerencial;
 using Domain.Estoques;
 using Domain.Financeiro;
-using Domain.Financeiro.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -264,7 +263,7 @@ namespace Domain.Vendas
 				}
 				int? idUnidadeBasicaDoItem = repositorio.UnidadesDeMedida.ConsultaUnidade(item.ItemDeEstoque.IdUnidade).IdUnidadeBasica;
 				List<int> list = (from u in repositorio.UnidadesDeMedida.ListaUnidades()
-					where u.Id == item.ItemDeEstoque.IdUnidade || u.IdUnidadeBasica == item.ItemDeEstoque.IdUnidade || u.IdUnidadeBasica == idUnidadeBasicaDoItem || u.Id == idUnidadeBasicaDoItem
+					where u.Id == item.ItemDeEstoque.IdUnidade || u.IdUnidadeBasica == item.ItemDeEstoque.IdUnidade || (idUnidadeBasicaDoItem.HasValue && u.IdUnidadeBasica == idUnidadeBasicaDoItem) || u.Id == idUnidadeBasicaDoItem
 					select u.Id).ToList();
 				if (!list.Contains(item.IdUnidadeDeMedida.Value))
 				{

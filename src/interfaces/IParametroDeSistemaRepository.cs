@@ -2,6 +2,7 @@ namespace Domain.interfaces
 {
   public interface IParametroDeSistemaRepository
   {
+    string ValorDeParametro(string nomeDoParametro);
     int ValorDeParametroAsInt(string nomeDoParametro);
   }
 }

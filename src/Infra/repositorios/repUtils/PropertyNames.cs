@@ -2,6 +2,7 @@ namespace Infra.repositorios.repUtils
 {
   public static class PropertyNames
   {
+    public const string Abreviatura = "Abreviatura";
     public const string Area = "Area";
     public const string ArmazenaCombustivel = "ArmazenaCombustivel";
     public const string Ativa = "Ativa";
@@ -10,6 +11,7 @@ namespace Infra.repositorios.repUtils
     public const string Capacidade = "Capacidade";
     public const string Cep = "Cep";
     public const string Chave = "Chave";
+    public const string Classe = "Classe";
     public const string CnpjCpf = "CnpjCpf";
     public const string Codigo = "Codigo";
     public const string CodigoAgencia = "CodigoAgencia";
@@ -20,11 +22,16 @@ namespace Infra.repositorios.repUtils
     public const string Complemento = "Complemento";
     public const string ConsomeCombustivel = "ConsomeCombustivel";
     public const string ContaAPagar = "ContaAPagar";
+    public const string ContaCmv = "ContaCmv";
     public const string ContaCorrente = "ContaCorrente";
+    public const string Cultura = "Cultura";
+    public const string CustoMedio = "CustoMedio";
+    public const string Dados = "Dados";
     public const string DataDeRealizacao = "DataDeRealizacao";
     public const string DataDeReferencia = "DataDeReferencia";
     public const string DataDeValidade = "DataDeValidade";
     public const string DataEHora = "DataEHora";
+    public const string DataEHoraDaCriacao = "DataEHoraDaCriacao";
     public const string DataFinal = "DataFinal";
     public const string DataInicial = "DataInicial";
     public const string DataReferencia = "DataReferencia";
@@ -37,7 +44,9 @@ namespace Infra.repositorios.repUtils
     public const string Empresa = "Empresa";
     public const string EnderecoDaSede = "EnderecoDaSede";
     public const string Estado = "Estado";
+    public const string FatorDeConversaoParaKg = "FatorDeConversaoParaKg";
     public const string FormaDeCobranca = "FormaDeCobranca";
+    public const string GrupoDeEstoque = "GrupoDeEstoque";
     public const string Historico = "Historico";
     public const string HorimetroOdometro = "HorimetroOdometro";
     public const string IdAnoAgricola = "IdAnoAgricola";
@@ -48,37 +57,55 @@ namespace Infra.repositorios.repUtils
     public const string IdClienteFornecedor = "IdClienteFornecedor";
     public const string IdContaAPagar = "IdContaAPagar";
     public const string IdContaContabil = "IdContaContabil";
+    public const string IdContaDebitoMovEstoque = "IdContaDebitoMovEstoque";
     public const string IdEmpresa = "IdEmpresa";
     public const string IdEtapaDeProducao = "IdEtapaDeProducao";
     public const string IdFornecedor = "IdFornecedor";
+    public const string IdGrupoDeEstoque = "IdGrupoDeEstoque";
+    public const string IdItem = "IdItem";
     public const string IdItemDeEstoque = "IdItemDeEstoque";
     public const string IdItemDeImobilizado = "IdItemDeImobilizado";
+    public const string IdItemDeNota = "IdItemDeNota";
+    public const string IdLocal = "IdLocal";
     public const string IdLocalDeArmazenagem = "IdLocalDeArmazenagem";
+    public const string IdLote = "IdLote";
     public const string IdMunicipio = "IdMunicipio";
     public const string IdNatureza = "IdNatureza";
     public const string IdOperacao = "IdOperacao";
     public const string IdOperador = "IdOperador";
     public const string IdOrigem = "IdOrigem";
     public const string IdUnidade = "IdUnidade";
+    public const string IdUnidadeBasica = "IdUnidadeBasica";
+    public const string IdUnidadeDeMedida = "IdUnidadeDeMedida";
     public const string IdUnidadeDeNegocio = "IdUnidadeDeNegocio";
     public const string IdUnidadeDeNegocios = "IdUnidadeDeNegocios";
+    public const string IdUnidadeDeVolume = "IdUnidadeDeVolume";
     public const string IdUnidadeMae = "IdUnidadeMae";
+    public const string IdUnidadeTributavel = "IdUnidadeTributavel";
     public const string IdUsuario = "IdUsuario";
     public const string IdVinculo = "IdVinculo";
     public const string InfoCombustivel = "InfoCombustivel";
     public const string IsAtiva = "IsAtiva";
     public const string IsJuridica = "IsJuridica";
+    public const string IsNumeracaoAutomatica = "IsNumeracaoAutomatica";
     public const string Juridica = "Juridica";
     public const string Logradouro = "Logradouro";
+    public const string Multiplo = "Multiplo";
+    public const string Natureza = "Natureza";
     public const string Nome = "Nome";
     public const string Numero = "Numero";
     public const string NumeroContaSemDigitoVerificador = "NumeroContaSemDigitoVerificador";
     public const string NumeroDeLancamentos = "NumeroDeLancamentos";
+    public const string NumeroDeVolumes = "NumeroDeVolumes";
     public const string NumeroDoArquivoDePagamentos = "NumeroDoArquivoDePagamentos";
+    public const string NumeroDocumento = "NumeroDocumento";
     public const string Origem = "Origem";
     public const string Quantidade = "Quantidade";
+    public const string QuantidadeMovimento = "QuantidadeMovimento";
     public const string QuantidadeProduzida = "QuantidadeProduzida";
     public const string RazaoSocial = "RazaoSocial";
+    public const string SaldoQuantidade = "SaldoQuantidade";
+    public const string SaldoValor = "SaldoValor";
     public const string SistemaDeContabilidade = "SistemaDeContabilidade";
     public const string TipoDeChave = "TipoDeChave";
     public const string TipoDeConta = "TipoDeConta";
@@ -88,10 +115,13 @@ namespace Infra.repositorios.repUtils
     public const string ValorAutorizado = "ValorAutorizado";
     public const string ValorCredito = "ValorCredito";
     public const string ValorDaMulta = "ValorDaMulta";
+    public const string ValorDeOutrosAcrescimos = "ValorDeOutrosAcrescimos";
     public const string ValorDebito = "ValorDebito";
     public const string ValorDosDescontos = "ValorDosDescontos";
     public const string ValorDosJurosProvisionados = "ValorDosJurosProvisionados";
+    public const string ValorMovimento = "ValorMovimento";
     public const string ValorPrincipal = "ValorPrincipal";
+    public const string ValorRecebido = "ValorRecebido";
     public const string ValorTotal = "ValorTotal";
   }
 }

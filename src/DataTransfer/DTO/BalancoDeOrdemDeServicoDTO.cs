@@ -1,0 +1,10 @@
+namespace DataTransfer.DTO
+{
+  // Nomeado por IMovimentoDeEstoqueRepository; nada da biblioteca lê os seus campos.
+  public class BalancoDeOrdemDeServicoDTO
+  {
+    public class Movimento
+    {
+    }
+  }
+}

@@ -1,0 +1,10 @@
+using Infra.repositorios.repUtils;
+
+namespace Domain.Vendas
+{
+  public class InscricaoEstadualBO : BasicBO
+  {
+    private bool isNumeracaoAutomatica;
+    public bool IsNumeracaoAutomatica { get => isNumeracaoAutomatica; set { if (isNumeracaoAutomatica == value) return; isNumeracaoAutomatica = value; OnPropertyChanged(PropertyNames.IsNumeracaoAutomatica); } }
+  }
+}
