@@ -4,5 +4,6 @@ namespace Domain.interfaces
   {
     string ValorDeParametro(string nomeDoParametro);
     int ValorDeParametroAsInt(string nomeDoParametro);
+    bool ValorDeParametroAsBool(string nomeDoParametro);
   }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Domain.interfaces
 {
   public interface IRepositorio
@@ -10,6 +12,10 @@ namespace Domain.interfaces
     IContaAReceberRepository ContasAReceber { get; }
     IContaContabilRepository ContasContabeis { get; }
     IContratoDeVendaDeGraosRepository ContratosDeVendaDeGraos { get; }
+    IDocumentoEmMoedaEstrangeiraRepository DocumentosEmMoedaEstrangeira { get; }
+    IEmpenhoRepository Empenhos { get; }
+    IEmpresaRepository Empresas { get; }
+    IEntregaDeCompraRepository EntregasDeCompras { get; }
     IInscricaoEstadualRepository InscricoesEstaduais { get; }
     IItemDeEstoqueRepository ItensDeEstoque { get; }
     IItemDeImobilizadoRepository ItensDoImobilizado { get; }
@@ -17,6 +23,9 @@ namespace Domain.interfaces
     ILavouraRepository Lavouras { get; }
     ILocalDeArmazenagemRepository LocaisDeArmazenagem { get; }
     ILoteDeEstoqueRepository LotesDeEstoque { get; }
+    IMedicaoDeServicoRepository MedicoesDeServicos { get; }
+    IModeloDeEmailRepository ModelosDeEmails { get; }
+    IMoedaRepository Moedas { get; }
     IMovimentoDeEstoqueRepository MovimentosDeEstoque { get; }
     IMunicipioRepository Municipios { get; }
     INaturezaDeOperacaoRepository NaturezasDeOperacao { get; }
@@ -24,12 +33,21 @@ namespace Domain.interfaces
     IOperadorRepository Operadores { get; }
     IParametroDeSistemaRepository ParametrosDeSistema { get; }
     IPedidoDeVendaRepository PedidosDeVenda { get; }
+    IPermissaoPorFuncionalidadeRepository PermissoesPorFuncionalidade { get; }
     IRecebimentoDeTituloRepository RecebimentosDeTitulos { get; }
+    IRequisicaoDeCompraRepository RequisicoesDeCompras { get; }
     ISituacaoTributariaRepository SituacoesTributarias { get; }
+    ITransacaoRealizadaRepository TransacoesRealizadas { get; }
     IUnidadeDeMedidaRepository UnidadesDeMedida { get; }
     IUnidadeDeNegocioRepository UnidadesDeNegocio { get; }
     IUsuarioRepository Usuarios { get; }
+    IValorDeMoedaRepository ValoresDeMoedas { get; }
+
+    string DatabaseName { get; }
 
     void SubmitChanges();
+
+    // Entrega este repositório aos BOs que ainda não têm um.
+    void Associa(IEnumerable<BasicBO> bos);
   }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Domain.Administracao;
 
 namespace Domain.interfaces
@@ -5,5 +6,7 @@ namespace Domain.interfaces
   public interface IUsuarioRepository
   {
     UsuarioBO ConsultaUsuarioDaSessao();
+    UsuarioBO Consulta(string nomeDoUsuario);
+    List<UsuarioBO> ListaUsuarios(IEnumerable<int> idsUsuarios);
   }
 }

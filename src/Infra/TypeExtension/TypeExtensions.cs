@@ -32,7 +32,20 @@ namespace Infra.TypeExtension
       return DateTime.TryParseExact(texto?.Trim(), formato, CultureInfo.InvariantCulture, DateTimeStyles.None, out var data) ? data : (DateTime?)null;
     }
 
+    private static readonly string[] formatosDeData = { "yyyy-MM-dd", "yyyy-MM-ddTHH:mm:ss", "yyyy-MM-ddTHH:mm:ss.fff", "yyyy-MM-dd HH:mm:ss", "dd/MM/yyyy", "dd/MM/yyyy HH:mm:ss" };
+
+    // Data ISO ("2026-12-01", com ou sem hora) ou brasileira ("01/12/2026"); null quando vazia ou inválida.
+    public static DateTime? ToDateTime(this string texto)
+    {
+      return DateTime.TryParseExact(texto?.Trim(), formatosDeData, CultureInfo.InvariantCulture, DateTimeStyles.None, out var data) ? data : (DateTime?)null;
+    }
+
     public static DateTime? ToDate(this string texto) => texto.ToDateTime("dd/MM/yyyy");
+
+    public static string Left(this string texto, int tamanho)
+    {
+      return texto == null || texto.Length <= tamanho ? texto : texto.Substring(0, tamanho);
+    }
 
     public static string Right(this string texto, int tamanho)
     {

@@ -1,0 +1,9 @@
+using Domain.Financeiro;
+
+namespace Domain.interfaces
+{
+  public interface IDocumentoEmMoedaEstrangeiraRepository
+  {
+    DocumentoEmMoedaEstrangeiraBO Consulta(string tipoDeDocumento, int idDocumento);
+  }
+}

@@ -1,0 +1,9 @@
+using Domain.ContabilidadeGerencial;
+
+namespace Domain.interfaces
+{
+  public interface IEmpresaRepository
+  {
+    EmpresaBO ConsultaEmpresa(int idEmpresa);
+  }
+}

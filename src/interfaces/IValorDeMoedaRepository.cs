@@ -1,0 +1,10 @@
+using Domain.Financeiro;
+
+namespace Domain.interfaces
+{
+  public interface IValorDeMoedaRepository
+  {
+    // A cotação mais recente da moeda; null quando não há.
+    ValorDeMoedaBO ConsultaUltimoValor(int idMoeda);
+  }
+}
