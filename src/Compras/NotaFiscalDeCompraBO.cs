@@ -36,7 +36,7 @@ namespace Domain.Compras
                 }
             } : null;
 
-            ClassificacaoContabilDoDesconto = notaDTO.CreditoDaBonificacao != null ? new ClassificacaoContabilDTO
+            ClassificacaoContabilDaBonificacao = notaDTO.CreditoDaBonificacao != null ? new ClassificacaoContabilDTO
             {
                 IdEmpresa = notaDTO.IdEmpresa,
                 Itens = new List<ClassificacaoContabilDTO.Item>
@@ -242,10 +242,10 @@ namespace Domain.Compras
             if (this.DataDeEmissao > DateTime.Today)
                 erros.AppendLine("A data de emissão está no futuro!");
             var isDataInformada = this.DataDeVencimento > DateTime.MinValue;
-            if (isDataInformada && this.DataDeVencimento < this.DataDeEmissao && !this.isAceitarVencimentoInferiorADataDeEmissao())
+            if (isDataInformada && this.DataDeVencimento < this.DataDeEmissao && !isAceitarVencimentoInferiorADataDeEmissao())
                 erros.AppendLine("Vencimento inferior à data de emissão!");
             else
-            if (isDataInformada && this.DataDeVencimento < this.DataDeEntrada && !this.isAceitarVencimentoInferiorADataDeEntrada())
+            if (isDataInformada && this.DataDeVencimento < this.DataDeEntrada && !isAceitarVencimentoInferiorADataDeEntrada())
                 erros.AppendLine("Vencimento inferior à data de entrada!");
 
             if (this.NumeroNotaFiscal == 0 || string.IsNullOrEmpty(this.SerieNotaFiscal) || this.SerieNotaFiscal.Trim().Length == 0)
@@ -254,7 +254,7 @@ namespace Domain.Compras
                 erros.AppendLine("Tipo de entrada não informado!");
             if (this.IdFornecedor == 0)
                 erros.AppendLine("Fornecedor não informado!");
-            if (this.isBloquearFornecedoresSemCnpjCpf() && this.Fornecedor.CnpjCpf.DesformataCnpjCpf().Length == 0)
+            if (isBloquearFornecedoresSemCnpjCpf() && this.Fornecedor.CnpjCpf.DesformataCnpjCpf().Length == 0)
                 erros.AppendLine("O fornecedor não possui CNPJ/CPF!");
             if (!this.IdEmpresa.HasValue || this.IdEmpresa.Value == 0)
                 erros.AppendLine("Destinatário não informado!");
@@ -262,7 +262,7 @@ namespace Domain.Compras
                 erros.AppendLine(this.IsVerticalAgricola ? "Ano agrícola não informado!" : "Ano de competência não cadastrado!");
             if (this.ValorLiquido == 0 && !this.IsDevolucaoDeVenda && !this.IsRemessaOuTransferencia)
                 erros.AppendLine("O valor total da nota não pode ser zero!");
-            if (this.isUnidadeDeNegocioObrigatoria() && this.IdUnidadeDeNegocio == null)
+            if (isUnidadeDeNegocioObrigatoria() && this.IdUnidadeDeNegocio == null)
                 erros.AppendLine("Unidade de negócio não informada!");
             if (this.TipoDeEntrada == TipoDeEntradaVO.DespesasReembolsaveis && (!this.IdNotaDeDebito.HasValue || this.IdNotaDeDebito.Value == 0))
                 erros.AppendLine("Número da nota de débito não informado!");
@@ -272,7 +272,7 @@ namespace Domain.Compras
                 catch (Exception ex)
                 {
                     foreach (var erro in ex.Message.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
-                        erros.Append($"Item {i + 1}: {erro}");
+                        erros.AppendLine($"Item {i + 1}: {erro}");
                 }
 
             var itensComPesagemObrigatoria = this.Itens.Where(i => i.ItemDeEstoque != null && i.ItemDeEstoque.PesagemObrigatoria).Select(i => i.ItemDeEstoque.Nome).Distinct().ToList();

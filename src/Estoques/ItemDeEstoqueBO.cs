@@ -6,6 +6,27 @@ namespace Domain.Estoques
 {
   public class ItemDeEstoqueBO : BasicBO
   {
+    private string nome;
+    public string Nome { get => nome; set { if (nome == value) return; nome = value; OnPropertyChanged(PropertyNames.Nome); } }
+
+    private string codigoNcm;
+    public string CodigoNcm { get => codigoNcm; set { if (codigoNcm == value) return; codigoNcm = value; OnPropertyChanged(PropertyNames.CodigoNcm); } }
+
+    private string codigoExcecaoIpi;
+    public string CodigoExcecaoIpi { get => codigoExcecaoIpi; set { if (codigoExcecaoIpi == value) return; codigoExcecaoIpi = value; OnPropertyChanged(PropertyNames.CodigoExcecaoIpi); } }
+
+    private string gtin;
+    public string GTIN { get => gtin; set { if (gtin == value) return; gtin = value; OnPropertyChanged(PropertyNames.GTIN); } }
+
+    private string cest;
+    public string Cest { get => cest; set { if (cest == value) return; cest = value; OnPropertyChanged(PropertyNames.Cest); } }
+
+    private string origemMercadoria;
+    public string OrigemMercadoria { get => origemMercadoria; set { if (origemMercadoria == value) return; origemMercadoria = value; OnPropertyChanged(PropertyNames.OrigemMercadoria); } }
+
+    private bool pesagemObrigatoria;
+    public bool PesagemObrigatoria { get => pesagemObrigatoria; set { if (pesagemObrigatoria == value) return; pesagemObrigatoria = value; OnPropertyChanged(PropertyNames.PesagemObrigatoria); } }
+
     private DadosDeCombustivel infoCombustivel;
     public DadosDeCombustivel InfoCombustivel { get => infoCombustivel; set { if (infoCombustivel == value) return; infoCombustivel = value; OnPropertyChanged(PropertyNames.InfoCombustivel); } }
 

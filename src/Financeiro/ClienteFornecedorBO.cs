@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Infra.repositorios.repUtils;
+using Infra.TypeExtension;
 
 namespace Domain.Financeiro
 {
@@ -34,6 +35,9 @@ namespace Domain.Financeiro
     public string EmailNotificacaoPagamentos { get => emailNotificacaoPagamentos; set { if (emailNotificacaoPagamentos == value) return; emailNotificacaoPagamentos = value; OnPropertyChanged(PropertyNames.EmailNotificacaoPagamentos); } }
 
     public bool IsPessoaJuridica => Juridica;
+
+    // Os oito primeiros dígitos do CNPJ, comuns à matriz e às filiais; vazio para pessoa física.
+    public string RaizDoCnpj => Juridica ? CnpjCpf.DesformataCnpjCpf().Left(8) : string.Empty;
 
     public DadosPixBO DadosPix { get; } = new DadosPixBO();
 

@@ -16,6 +16,7 @@ namespace Domain.interfaces
     IEmpenhoRepository Empenhos { get; }
     IEmpresaRepository Empresas { get; }
     IEntregaDeCompraRepository EntregasDeCompras { get; }
+    IHistoricoDeHorimetroOdometroRepository HistoricosDeHorimetrosOdometros { get; }
     IInscricaoEstadualRepository InscricoesEstaduais { get; }
     IItemDeEstoqueRepository ItensDeEstoque { get; }
     IItemDeImobilizadoRepository ItensDoImobilizado { get; }
@@ -31,9 +32,11 @@ namespace Domain.interfaces
     INaturezaDeOperacaoRepository NaturezasDeOperacao { get; }
     IOperacaoAgricolaRepository OperacoesAgricolas { get; }
     IOperadorRepository Operadores { get; }
+    IOrdemDeCompraRepository OrdensDeCompras { get; }
     IParametroDeSistemaRepository ParametrosDeSistema { get; }
     IPedidoDeVendaRepository PedidosDeVenda { get; }
     IPermissaoPorFuncionalidadeRepository PermissoesPorFuncionalidade { get; }
+    IPesagemRepository Pesagens { get; }
     IRecebimentoDeTituloRepository RecebimentosDeTitulos { get; }
     IRequisicaoDeCompraRepository RequisicoesDeCompras { get; }
     ISituacaoTributariaRepository SituacoesTributarias { get; }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
@@ -61,6 +62,8 @@ namespace Infra.TypeExtension
     {
       return texto == null || texto.Length <= tamanhoMaximo ? texto : texto.Substring(0, tamanhoMaximo);
     }
+
+    public static string FromList(this IEnumerable<string> itens, string separador) => string.Join(separador, itens);
 
     // Só os dígitos: "12.345.678/0001-95" → "12345678000195"; null → "".
     public static string DesformataCnpjCpf(this string texto)

@@ -3,6 +3,7 @@ namespace Infra.repositorios.repUtils
   public static class PropertyNames
   {
     public const string Abreviatura = "Abreviatura";
+    public const string Ano = "Ano";
     public const string Area = "Area";
     public const string ArmazenaCombustivel = "ArmazenaCombustivel";
     public const string Assunto = "Assunto";
@@ -11,6 +12,7 @@ namespace Infra.repositorios.repUtils
     public const string Banco = "Banco";
     public const string Capacidade = "Capacidade";
     public const string Cep = "Cep";
+    public const string Cest = "Cest";
     public const string Chave = "Chave";
     public const string Classe = "Classe";
     public const string CnpjCpf = "CnpjCpf";
@@ -19,6 +21,8 @@ namespace Infra.repositorios.repUtils
     public const string CodigoAgenciaSemDigitoVerificador = "CodigoAgenciaSemDigitoVerificador";
     public const string CodigoDeBarras = "CodigoDeBarras";
     public const string CodigoDoConvenioDePagamentos = "CodigoDoConvenioDePagamentos";
+    public const string CodigoExcecaoIpi = "CodigoExcecaoIpi";
+    public const string CodigoNcm = "CodigoNcm";
     public const string CodigoNuntec = "CodigoNuntec";
     public const string Complemento = "Complemento";
     public const string ConsomeCombustivel = "ConsomeCombustivel";
@@ -54,6 +58,7 @@ namespace Infra.repositorios.repUtils
     public const string Estado = "Estado";
     public const string FatorDeConversaoParaKg = "FatorDeConversaoParaKg";
     public const string FormaDeCobranca = "FormaDeCobranca";
+    public const string GTIN = "GTIN";
     public const string GrupoDeEstoque = "GrupoDeEstoque";
     public const string Historico = "Historico";
     public const string HorimetroOdometro = "HorimetroOdometro";
@@ -102,6 +107,7 @@ namespace Infra.repositorios.repUtils
     public const string IsNumeracaoAutomatica = "IsNumeracaoAutomatica";
     public const string Juridica = "Juridica";
     public const string Logradouro = "Logradouro";
+    public const string Mes = "Mes";
     public const string Multiplo = "Multiplo";
     public const string Natureza = "Natureza";
     public const string Nome = "Nome";
@@ -113,6 +119,8 @@ namespace Infra.repositorios.repUtils
     public const string NumeroDoArquivoDePagamentos = "NumeroDoArquivoDePagamentos";
     public const string NumeroDocumento = "NumeroDocumento";
     public const string Origem = "Origem";
+    public const string OrigemMercadoria = "OrigemMercadoria";
+    public const string PesagemObrigatoria = "PesagemObrigatoria";
     public const string Quantidade = "Quantidade";
     public const string QuantidadeMovimento = "QuantidadeMovimento";
     public const string QuantidadeProduzida = "QuantidadeProduzida";

@@ -1,0 +1,24 @@
+using System.Linq;
+
+namespace Constants.VO
+{
+  // Os tipos de entrada de uma nota fiscal de compra.
+  public class TipoDeEntradaVO
+  {
+    public int Id { get; set; }
+    public string Nome { get; set; }
+    public bool IsCompativelComOrdemDeCompra { get; set; }
+
+    public static TipoDeEntradaVO NaoInformado { get; } = new TipoDeEntradaVO { Id = 0, Nome = "Não informado" };
+    public static TipoDeEntradaVO Compra { get; } = new TipoDeEntradaVO { Id = 1, Nome = "Compra", IsCompativelComOrdemDeCompra = true };
+    public static TipoDeEntradaVO Bonificacao { get; } = new TipoDeEntradaVO { Id = 2, Nome = "Bonificação" };
+    public static TipoDeEntradaVO DespesasReembolsaveis { get; } = new TipoDeEntradaVO { Id = 3, Nome = "Despesas reembolsáveis" };
+    public static TipoDeEntradaVO DevolucaoDeVenda { get; } = new TipoDeEntradaVO { Id = 4, Nome = "Devolução de venda" };
+    public static TipoDeEntradaVO Remessa { get; } = new TipoDeEntradaVO { Id = 5, Nome = "Remessa" };
+    public static TipoDeEntradaVO Transferencia { get; } = new TipoDeEntradaVO { Id = 6, Nome = "Transferência" };
+
+    // A instância do tipo com o id dado; NaoInformado para um id desconhecido.
+    public static TipoDeEntradaVO Tipo(int id) =>
+      new[] { Compra, Bonificacao, DespesasReembolsaveis, DevolucaoDeVenda, Remessa, Transferencia }.FirstOrDefault(t => t.Id == id) ?? NaoInformado;
+  }
+}

@@ -1,0 +1,7 @@
+namespace Domain.Estoques
+{
+  // A pesagem (romaneio de balança) vinculada à nota.
+  public class PesagemBO : BasicBO
+  {
+  }
+}

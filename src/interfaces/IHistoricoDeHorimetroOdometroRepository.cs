@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Domain.Imobilizado;
+
+namespace Domain.interfaces
+{
+  public interface IHistoricoDeHorimetroOdometroRepository
+  {
+    List<HistoricoDeHorimetroOdometroBO> ListaHistoricos(IEnumerable<int> idsItensDeImobilizado);
+  }
+}
