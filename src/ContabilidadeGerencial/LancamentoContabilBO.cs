@@ -30,6 +30,11 @@ namespace Domain.ContabilidadeGerencial
 
     private decimal? valor;
     public decimal? Valor { get => valor; set { if (valor == value) return; valor = value; OnPropertyChanged(PropertyNames.Valor); } }
+    private string numeroDocumento;
+    public string NumeroDocumento { get => numeroDocumento; set { if (numeroDocumento == value) return; numeroDocumento = value; OnPropertyChanged(PropertyNames.NumeroDocumento); } }
+
+    private bool isTransferenciaDeSaldo;
+    public bool IsTransferenciaDeSaldo { get => isTransferenciaDeSaldo; set { if (isTransferenciaDeSaldo == value) return; isTransferenciaDeSaldo = value; OnPropertyChanged(PropertyNames.IsTransferenciaDeSaldo); } }
 
     public List<Partida> Partidas { get; } = new List<Partida>();
 

@@ -10,9 +10,6 @@ namespace Domain.Financeiro
     private string nome;
     public string Nome { get => nome; set { if (nome == value) return; nome = value; OnPropertyChanged(PropertyNames.Nome); } }
 
-    private string cnpjCpf;
-    public string CnpjCpf { get => cnpjCpf; set { if (cnpjCpf == value) return; cnpjCpf = value; OnPropertyChanged(PropertyNames.CnpjCpf); } }
-
     private bool juridica;
     public bool Juridica { get => juridica; set { if (juridica == value) return; juridica = value; OnPropertyChanged(PropertyNames.Juridica); } }
 
@@ -33,6 +30,72 @@ namespace Domain.Financeiro
 
     private string emailNotificacaoPagamentos;
     public string EmailNotificacaoPagamentos { get => emailNotificacaoPagamentos; set { if (emailNotificacaoPagamentos == value) return; emailNotificacaoPagamentos = value; OnPropertyChanged(PropertyNames.EmailNotificacaoPagamentos); } }
+
+    private string nomeFantasia;
+    public string NomeFantasia { get => nomeFantasia; set { if (nomeFantasia == value) return; nomeFantasia = value; OnPropertyChanged(PropertyNames.NomeFantasia); } }
+
+    private string cnpj;
+    public string Cnpj { get => cnpj; set { if (cnpj == value) return; cnpj = value; OnPropertyChanged(PropertyNames.Cnpj); } }
+
+    private string cpf;
+    public string Cpf { get => cpf; set { if (cpf == value) return; cpf = value; OnPropertyChanged(PropertyNames.Cpf); } }
+
+    private string codigoIsoDoPais;
+    public string CodigoIsoDoPais { get => codigoIsoDoPais; set { if (codigoIsoDoPais == value) return; codigoIsoDoPais = value; OnPropertyChanged(PropertyNames.CodigoIsoDoPais); } }
+
+    private string inscricaoEstadual;
+    public string InscricaoEstadual { get => inscricaoEstadual; set { if (inscricaoEstadual == value) return; inscricaoEstadual = value; OnPropertyChanged(PropertyNames.InscricaoEstadual); } }
+
+    private string inscricaoMunicipal;
+    public string InscricaoMunicipal { get => inscricaoMunicipal; set { if (inscricaoMunicipal == value) return; inscricaoMunicipal = value; OnPropertyChanged(PropertyNames.InscricaoMunicipal); } }
+
+    private string rg;
+    public string Rg { get => rg; set { if (rg == value) return; rg = value; OnPropertyChanged(PropertyNames.Rg); } }
+
+    private string email;
+    public string Email { get => email; set { if (email == value) return; email = value; OnPropertyChanged(PropertyNames.Email); } }
+
+    private string emailNFe;
+    public string EmailNFe { get => emailNFe; set { if (emailNFe == value) return; emailNFe = value; OnPropertyChanged(PropertyNames.EmailNFe); } }
+
+    private string telefone;
+    public string Telefone { get => telefone; set { if (telefone == value) return; telefone = value; OnPropertyChanged(PropertyNames.Telefone); } }
+
+    private string telefone1;
+    public string Telefone1 { get => telefone1; set { if (telefone1 == value) return; telefone1 = value; OnPropertyChanged(PropertyNames.Telefone1); } }
+
+    private string telefone2;
+    public string Telefone2 { get => telefone2; set { if (telefone2 == value) return; telefone2 = value; OnPropertyChanged(PropertyNames.Telefone2); } }
+
+    private string fax;
+    public string Fax { get => fax; set { if (fax == value) return; fax = value; OnPropertyChanged(PropertyNames.Fax); } }
+
+    private string formaDeCobranca;
+    public string FormaDeCobranca { get => formaDeCobranca; set { if (formaDeCobranca == value) return; formaDeCobranca = value; OnPropertyChanged(PropertyNames.FormaDeCobranca); } }
+
+    private bool isCliente;
+    public bool IsCliente { get => isCliente; set { if (isCliente == value) return; isCliente = value; OnPropertyChanged(PropertyNames.IsCliente); } }
+
+    private bool isFornecedor;
+    public bool IsFornecedor { get => isFornecedor; set { if (isFornecedor == value) return; isFornecedor = value; OnPropertyChanged(PropertyNames.IsFornecedor); } }
+
+    private bool ativo;
+    public bool Ativo { get => ativo; set { if (ativo == value) return; ativo = value; OnPropertyChanged(PropertyNames.Ativo); } }
+
+    private bool isProtestar;
+    public bool IsProtestar { get => isProtestar; set { if (isProtestar == value) return; isProtestar = value; OnPropertyChanged(PropertyNames.IsProtestar); } }
+
+    private int diasProtesto;
+    public int DiasProtesto { get => diasProtesto; set { if (diasProtesto == value) return; diasProtesto = value; OnPropertyChanged(PropertyNames.DiasProtesto); } }
+
+    private int? idContaCliente;
+    public int? IdContaCliente { get => idContaCliente; set { if (idContaCliente == value) return; idContaCliente = value; OnPropertyChanged(PropertyNames.IdContaCliente); } }
+
+    private int? idContaFornecedor;
+    public int? IdContaFornecedor { get => idContaFornecedor; set { if (idContaFornecedor == value) return; idContaFornecedor = value; OnPropertyChanged(PropertyNames.IdContaFornecedor); } }
+
+    // Só os dígitos do CNPJ (pessoa jurídica) ou do CPF.
+    public string CnpjCpf => Juridica ? Cnpj : Cpf;
 
     public bool IsPessoaJuridica => Juridica;
 

@@ -9,5 +9,8 @@ namespace Domain.Financeiro
 
     private UnidadeDaFederacaoBO estado;
     public UnidadeDaFederacaoBO Estado { get => estado; set { if (estado == value) return; estado = value; OnPropertyChanged(PropertyNames.Estado); } }
+
+    private string codigoIBGE;
+    public string CodigoIBGE { get => codigoIBGE; set { if (codigoIBGE == value) return; codigoIBGE = value; OnPropertyChanged(PropertyNames.CodigoIBGE); } }
   }
 }

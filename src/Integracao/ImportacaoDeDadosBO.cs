@@ -1452,7 +1452,7 @@ namespace Domain.Integracao
             {
                 if (clienteFornecedor.Operacao == Constants.Constants.OperacoesInclusaoAlteracaoExclusao.ALTERACAO)
                 {
-                    var clienteFornecedorBO = clienteFornecedoresExistentes[clienteFornecedor.Id];
+                    var clienteFornecedorBO = clienteFornecedoresExistentes.TryGetValue(clienteFornecedor.Id, out var existente) ? existente : null;
                     if (clienteFornecedorBO == null)
                     {
                         throw new Exception($"Cliente/fornecedor {clienteFornecedor.Id} não encontrado!");

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Domain.Financeiro;
 
 namespace Domain.interfaces
@@ -5,5 +6,6 @@ namespace Domain.interfaces
   public interface IClienteFornecedorRepository
   {
     ClienteFornecedorBO Consulta(int idClienteFornecedor);
+    List<ClienteFornecedorBO> ListaClientesFornecedores();
   }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Domain.ContabilidadeGerencial;
 
 namespace Domain.interfaces
@@ -5,5 +6,7 @@ namespace Domain.interfaces
   public interface IEmpresaRepository
   {
     EmpresaBO ConsultaEmpresa(int idEmpresa);
+    // As empresas a que o usuário da sessão tem acesso.
+    List<EmpresaBO> ListaEmpresasPermitidas();
   }
 }

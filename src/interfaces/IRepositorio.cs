@@ -9,6 +9,7 @@ namespace Domain.interfaces
     IClasseTributariaRepository ClassesTributarias { get; }
     IClienteFornecedorRepository ClientesFornecedores { get; }
     IConfirmacaoDeEntregaRepository ConfirmacoesDeEntrega { get; }
+    IContaAPagarRepository ContasAPagar { get; }
     IContaAReceberRepository ContasAReceber { get; }
     IContaContabilRepository ContasContabeis { get; }
     IContratoDeVendaDeGraosRepository ContratosDeVendaDeGraos { get; }

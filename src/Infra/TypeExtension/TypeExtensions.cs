@@ -21,12 +21,19 @@ namespace Infra.TypeExtension
     }
 
     // Aceita "1234.56" e o formato brasileiro "1.234,56"; texto inválido ou vazio vale 0.
-    public static decimal ToDecimal(this string texto)
+    public static decimal ToDecimal(this string texto) => leDecimal(texto, out var valor) ? valor : 0M;
+
+    public static bool IsDecimal(this string texto) => leDecimal(texto, out _);
+
+    private static bool leDecimal(string texto, out decimal valor)
     {
       var t = texto?.Trim();
       var cultura = t != null && t.Contains(",") ? ptBR : CultureInfo.InvariantCulture;
-      return decimal.TryParse(t, NumberStyles.Number, cultura, out var valor) ? valor : 0M;
+      return decimal.TryParse(t, NumberStyles.Number, cultura, out valor);
     }
+
+    // Só dígitos de 0 a 9, quantos forem (um código de barras de 44 dígitos também).
+    public static bool IsPositiveInt(this string texto) => !string.IsNullOrEmpty(texto) && texto.All(c => c >= '0' && c <= '9');
 
     public static DateTime? ToDateTime(this string texto, string formato)
     {
@@ -40,6 +47,9 @@ namespace Infra.TypeExtension
     {
       return DateTime.TryParseExact(texto?.Trim(), formatosDeData, CultureInfo.InvariantCulture, DateTimeStyles.None, out var data) ? data : (DateTime?)null;
     }
+
+    // Uma data "dd/MM/yyyy" do arquivo; DateTime.MinValue quando inválida.
+    public static DateTime FormatAndParse(this string texto) => texto.ToDateTime("dd/MM/yyyy") ?? DateTime.MinValue;
 
     public static DateTime? ToDate(this string texto) => texto.ToDateTime("dd/MM/yyyy");
 
@@ -64,6 +74,14 @@ namespace Infra.TypeExtension
     }
 
     public static string FromList(this IEnumerable<string> itens, string separador) => string.Join(separador, itens);
+
+    // "00.000.000/0000-00" para 14 dígitos, "000.000.000-00" para 11; qualquer outro texto volta como veio.
+    public static string FormataCnpjCpf(this string texto)
+    {
+      if (texto != null && texto.IsPositiveInt() && texto.Length == 14) return Convert.ToUInt64(texto).ToString(@"00\.000\.000\/0000\-00");
+      if (texto != null && texto.IsPositiveInt() && texto.Length == 11) return Convert.ToUInt64(texto).ToString(@"000\.000\.000\-00");
+      return texto;
+    }
 
     // Só os dígitos: "12.345.678/0001-95" → "12345678000195"; null → "".
     public static string DesformataCnpjCpf(this string texto)

@@ -21,7 +21,7 @@ namespace Domain.Tests.Compras
     public NotaFiscalDeCompraTests()
     {
       repositorio.ItensDeEstoque.Consulta(50).Returns(soja);
-      repositorio.ClientesFornecedores.Consulta(9).Returns(new ClienteFornecedorBO { Nome = "Agro Insumos", Juridica = true, CnpjCpf = "98.765.432/0001-10" });
+      repositorio.ClientesFornecedores.Consulta(9).Returns(new ClienteFornecedorBO { Nome = "Agro Insumos", Juridica = true, Cnpj = "98765432000110" });
     }
 
     private static NotaFiscalDeEntradaIntegracaoRequestDTO.Classificacao credito(int conta, decimal valor) =>
@@ -117,7 +117,7 @@ namespace Domain.Tests.Compras
     public void Valida_aceita_a_nota_correta_com_ordem_de_fornecedor_da_mesma_raiz_de_cnpj()
     {
       parametros(true, "CLASSIFICAR_TITULOS_POR_UNIDADE_DE_NEGOCIO", "BLOQUEAR_FORNECEDORES_SEM_CNPJ_CPF", "VALIDAR_NOTA_CONTRA_ORDEM_DE_COMPRA", "PERMITIR_VINCULACAO_DE_OC_PELA_RAIZ_DO_CNPJ", "HORIMETRO_OBRIGATORIO_MANUTENCOES");
-      repositorio.ClientesFornecedores.Consulta(10).Returns(new ClienteFornecedorBO { Juridica = true, CnpjCpf = "98.765.432/0002-09" });
+      repositorio.ClientesFornecedores.Consulta(10).Returns(new ClienteFornecedorBO { Juridica = true, Cnpj = "98765432000209" });
       var ordens = new List<OrdemDeCompraBO> { new OrdemDeCompraBO { Id = 55, IdFornecedor = 10 } };
       repositorio.OrdensDeCompras.ListaOrdens(Arg.Is<IEnumerable<int>>(ids => ids.Single() == 55)).Returns(ordens);
       repositorio.When(r => r.Associa(ordens)).Do(_ => ordens.ForEach(o => o.Repositorio = repositorio));

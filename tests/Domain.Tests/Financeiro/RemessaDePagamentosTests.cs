@@ -37,7 +37,7 @@ namespace Domain.Tests.Financeiro
 
     private ClienteFornecedorBO fornecedor(int id, string nome, BancoBO banco = null, string chavePix = null, string tipoDeChave = "03")
     {
-      var fornecedor = new ClienteFornecedorBO { Id = id, Nome = nome, CnpjCpf = "98.765.432/0001-10", Juridica = true, Numero = "10", Cep = "78890000", Repositorio = repositorio };
+      var fornecedor = new ClienteFornecedorBO { Id = id, Nome = nome, Cnpj = "98765432000110", Juridica = true, Numero = "10", Cep = "78890000", Repositorio = repositorio };
       repositorio.Municipios.ConsultaMunicipio(0).Returns(new MunicipioBO { Nome = "Sinop", Estado = new UnidadeDaFederacaoBO { Sigla = "MT" } });
       if (banco != null)
         fornecedor.ContasCorrentes.Add(new ClienteFornecedorBO.ContaCorrente { Banco = banco, CodigoAgenciaSemDigitoVerificador = 99, NumeroContaSemDigitoVerificador = 4321, DigitoVerificadorDaConta = "0", TipoDeConta = "Poupança" });
