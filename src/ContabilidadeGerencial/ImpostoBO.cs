@@ -1,0 +1,6 @@
+namespace Domain.ContabilidadeGerencial
+{
+  public class ImpostoBO : BasicBO
+  {
+  }
+}

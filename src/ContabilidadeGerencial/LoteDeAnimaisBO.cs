@@ -1,0 +1,6 @@
+namespace Domain.ContabilidadeGerencial
+{
+  public class LoteDeAnimaisBO : BasicBO
+  {
+  }
+}

@@ -1,0 +1,6 @@
+namespace Domain.Estoques
+{
+  public class JustificativaDeDiferencaDePesagemBO : BasicBO
+  {
+  }
+}

@@ -1,0 +1,6 @@
+namespace Domain.Financeiro
+{
+  public class MovimentacaoFinanceiraBO : BasicBO
+  {
+  }
+}

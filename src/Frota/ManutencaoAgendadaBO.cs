@@ -1,0 +1,6 @@
+namespace Domain.Frota
+{
+  public class ManutencaoAgendadaBO : BasicBO
+  {
+  }
+}

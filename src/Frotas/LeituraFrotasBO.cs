@@ -1,0 +1,6 @@
+namespace Domain.Frotas
+{
+  public class LeituraFrotasBO : BasicBO
+  {
+  }
+}

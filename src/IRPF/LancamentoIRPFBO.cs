@@ -1,0 +1,9 @@
+namespace Domain.IRPF
+{
+  public class LancamentoIRPFBO : BasicBO
+  {
+    public class Partida : BasicBO
+    {
+    }
+  }
+}

@@ -1,0 +1,6 @@
+namespace Domain.Packing
+{
+  public class MetaDeProducaoPackingBO : BasicBO
+  {
+  }
+}

@@ -1,0 +1,6 @@
+namespace Domain.Pecuaria
+{
+  public class LocalDePecuariaBO : BasicBO
+  {
+  }
+}
