@@ -6,16 +6,15 @@ namespace Constants.VO
   public class TipoDeEntradaVO
   {
     public int Id { get; set; }
-    public string Nome { get; set; }
     public bool IsCompativelComOrdemDeCompra { get; set; }
 
-    public static TipoDeEntradaVO NaoInformado { get; } = new TipoDeEntradaVO { Id = 0, Nome = "Não informado" };
-    public static TipoDeEntradaVO Compra { get; } = new TipoDeEntradaVO { Id = 1, Nome = "Compra", IsCompativelComOrdemDeCompra = true };
-    public static TipoDeEntradaVO Bonificacao { get; } = new TipoDeEntradaVO { Id = 2, Nome = "Bonificação" };
-    public static TipoDeEntradaVO DespesasReembolsaveis { get; } = new TipoDeEntradaVO { Id = 3, Nome = "Despesas reembolsáveis" };
-    public static TipoDeEntradaVO DevolucaoDeVenda { get; } = new TipoDeEntradaVO { Id = 4, Nome = "Devolução de venda" };
-    public static TipoDeEntradaVO Remessa { get; } = new TipoDeEntradaVO { Id = 5, Nome = "Remessa" };
-    public static TipoDeEntradaVO Transferencia { get; } = new TipoDeEntradaVO { Id = 6, Nome = "Transferência" };
+    public static TipoDeEntradaVO NaoInformado { get; } = new TipoDeEntradaVO { Id = 0 };
+    public static TipoDeEntradaVO Compra { get; } = new TipoDeEntradaVO { Id = 1, IsCompativelComOrdemDeCompra = true };
+    public static TipoDeEntradaVO Bonificacao { get; } = new TipoDeEntradaVO { Id = 2 };
+    public static TipoDeEntradaVO DespesasReembolsaveis { get; } = new TipoDeEntradaVO { Id = 3 };
+    public static TipoDeEntradaVO DevolucaoDeVenda { get; } = new TipoDeEntradaVO { Id = 4 };
+    public static TipoDeEntradaVO Remessa { get; } = new TipoDeEntradaVO { Id = 5 };
+    public static TipoDeEntradaVO Transferencia { get; } = new TipoDeEntradaVO { Id = 6 };
 
     // A instância do tipo com o id dado; NaoInformado para um id desconhecido.
     public static TipoDeEntradaVO Tipo(int id) =>
