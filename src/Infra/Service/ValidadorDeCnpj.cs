@@ -1,4 +1,5 @@
 using System.Linq;
+using Infra.TypeExtension;
 
 namespace Infra.Service
 {
@@ -7,7 +8,7 @@ namespace Infra.Service
     // Confere os dois dígitos verificadores (módulo 11) de um CNPJ de 14 dígitos; recusa os de um só dígito repetido.
     public static bool Valida(string cnpj)
     {
-      if (cnpj == null || cnpj.Length != 14 || !cnpj.All(char.IsDigit) || cnpj.Distinct().Count() == 1) return false;
+      if (!cnpj.IsPositiveInt() || cnpj.Length != 14 || cnpj.Distinct().Count() == 1) return false;
       return digito(cnpj, 12) == cnpj[12] - '0' && digito(cnpj, 13) == cnpj[13] - '0';
     }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using Infra.TypeExtension;
 
 namespace Infra.Service
 {
@@ -7,7 +8,7 @@ namespace Infra.Service
     // Confere os dois dígitos verificadores (módulo 11) de um CPF de 11 dígitos; recusa os de um só dígito repetido.
     public static bool Valida(string cpf)
     {
-      if (cpf == null || cpf.Length != 11 || !cpf.All(char.IsDigit) || cpf.Distinct().Count() == 1) return false;
+      if (!cpf.IsPositiveInt() || cpf.Length != 11 || cpf.Distinct().Count() == 1) return false;
       return digito(cpf, 9) == cpf[9] - '0' && digito(cpf, 10) == cpf[10] - '0';
     }
 

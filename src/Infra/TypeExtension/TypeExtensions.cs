@@ -78,8 +78,8 @@ namespace Infra.TypeExtension
     // "00.000.000/0000-00" para 14 dígitos, "000.000.000-00" para 11; qualquer outro texto volta como veio.
     public static string FormataCnpjCpf(this string texto)
     {
-      if (texto != null && texto.IsPositiveInt() && texto.Length == 14) return Convert.ToUInt64(texto).ToString(@"00\.000\.000\/0000\-00");
-      if (texto != null && texto.IsPositiveInt() && texto.Length == 11) return Convert.ToUInt64(texto).ToString(@"000\.000\.000\-00");
+      if (texto.IsPositiveInt() && texto.Length == 14) return Convert.ToUInt64(texto).ToString(@"00\.000\.000\/0000\-00");
+      if (texto.IsPositiveInt() && texto.Length == 11) return Convert.ToUInt64(texto).ToString(@"000\.000\.000\-00");
       return texto;
     }
 
