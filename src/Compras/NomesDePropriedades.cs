@@ -85,7 +85,6 @@ namespace Domain.Compras
     public const string IdNotaDeSaidaReferenciada = "IdNotaDeSaidaReferenciada";
     public const string IdOperacaoAgricola = "IdOperacaoAgricola";
     public const string IdOrdem = "IdOrdem";
-    public const string IdOrdemDeCompra = "IdOrdemDeCompra";
     public const string IdOrigem = "IdOrigem";
     public const string IdPesagem = "IdPesagem";
     public const string IdTipoDeEntrada = "IdTipoDeEntrada";

@@ -236,11 +236,21 @@ namespace Domain.Compras
       private decimal valorUnitario;
       public decimal ValorUnitario { get => valorUnitario; set { if (valorUnitario == value) return; valorUnitario = value; OnPropertyChanged(NomesDePropriedades.ValorUnitario); } }
 
-      private int? idOrdemDeCompra;
-      public int? IdOrdemDeCompra { get => idOrdemDeCompra; set { if (idOrdemDeCompra == value) return; idOrdemDeCompra = value; OnPropertyChanged(NomesDePropriedades.IdOrdemDeCompra); } }
-
       private int? idItemDeOrdemDeCompra;
-      public int? IdItemDeOrdemDeCompra { get => idItemDeOrdemDeCompra; set { if (idItemDeOrdemDeCompra == value) return; idItemDeOrdemDeCompra = value; OnPropertyChanged(NomesDePropriedades.IdItemDeOrdemDeCompra); } }
+      public int? IdItemDeOrdemDeCompra { get => idItemDeOrdemDeCompra; set { if (idItemDeOrdemDeCompra == value) return; idItemDeOrdemDeCompra = value; idOrdemDeCompra = null; OnPropertyChanged(NomesDePropriedades.IdItemDeOrdemDeCompra); } }
+
+      // A ordem de compra da linha é a que contém o seu item de ordem de compra.
+      private int? idOrdemDeCompra;
+      public int? IdOrdemDeCompra
+      {
+        get
+        {
+          if (idOrdemDeCompra != null || !idItemDeOrdemDeCompra.HasValue) return idOrdemDeCompra;
+          idOrdemDeCompra = repositorio.OrdensDeCompras.ConsultaIdDaOrdemDoItem(idItemDeOrdemDeCompra.Value);
+          if (idOrdemDeCompra == null) throw new Exception($"Item de ordem de compra {idItemDeOrdemDeCompra} não encontrado!");
+          return idOrdemDeCompra;
+        }
+      }
 
       private int? idMoedaDaOrdemDeCompra;
       public int? IdMoedaDaOrdemDeCompra { get => idMoedaDaOrdemDeCompra; set { if (idMoedaDaOrdemDeCompra == value) return; idMoedaDaOrdemDeCompra = value; OnPropertyChanged(NomesDePropriedades.IdMoedaDaOrdemDeCompra); } }

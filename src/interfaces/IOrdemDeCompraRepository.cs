@@ -6,5 +6,6 @@ namespace Domain.interfaces
   public interface IOrdemDeCompraRepository
   {
     List<OrdemDeCompraBO> ListaOrdens(IEnumerable<int> idsOrdens);
+    int? ConsultaIdDaOrdemDoItem(int idItemDaOrdem);
   }
 }

@@ -96,15 +96,25 @@ namespace Domain.Tests.Compras
       Assert.All(nota.Itens, i => Assert.Equal(811, i.IdNota));
     }
 
+    private static NotaFiscalDeEntradaIntegracaoRequestDTO.ItemDTO itemDaOrdem(int idItemDaOrdem, decimal quantidade, int unidade, string cfop) => new NotaFiscalDeEntradaIntegracaoRequestDTO.ItemDTO
+    {
+      ProdutoOuServico = new NotaFiscalDeEntradaIntegracaoRequestDTO.ProdutoOuServicoDTO { Quantidade = quantidade, IdUnidade = unidade },
+      OrdemDeCompra = new NotaFiscalDeEntradaIntegracaoRequestDTO.OrdemDeCompraDTO { IdItemDaOrdem = idItemDaOrdem },
+      ClassificacaoFiscalDeEntrada = new NotaFiscalDeEntradaIntegracaoRequestDTO.ClassificacaoFiscalDTO { Cfop = cfop }
+    };
+
     private NotaFiscalDeCompraBO notaValida()
     {
-      var nota = new NotaFiscalDeCompraBO
+      repositorio.OrdensDeCompras.ConsultaIdDaOrdemDoItem(Arg.Is<int>(id => id == 71 || id == 72)).Returns(55);
+      var manutencao = itemDaOrdem(72, 1M, 5, "1933");
+      manutencao.ManutencaoDeImobilizado = new NotaFiscalDeEntradaIntegracaoRequestDTO.ManutencaoDTO { IdItemDeImobilizado = 200, LeituraHorimetro = 1520 };
+      var nota = new NotaFiscalDeCompraBO { Repositorio = repositorio };
+      nota.Atualiza(new NotaFiscalDeEntradaIntegracaoRequestDTO
       {
-        Repositorio = repositorio, NumeroNotaFiscal = 4521, SerieNotaFiscal = "1", IdTipoDeEntrada = 1, IdFornecedor = 9, IdEmpresa = 2, IdAnoAgricola = 26, ValorLiquido = 1000M, IdUnidadeDeNegocio = 70,
-        DataDeEmissao = DateTime.Today.AddDays(-2), DataDeEntrada = DateTime.Today.AddDays(-1), DataDeVencimento = DateTime.Today.AddDays(30)
-      };
-      nota.AdicionaItem(new NotaFiscalDeCompraBO.Item { Quantidade = 10M, IdUnidade = 1, CfopEntrada = "1102", IdItemDeOrdemDeCompra = 71, IdOrdemDeCompra = 55 });
-      nota.AdicionaItem(new NotaFiscalDeCompraBO.Item { Quantidade = 1M, IdUnidade = 5, CfopEntrada = "1933", IdItemDeOrdemDeCompra = 72, IdOrdemDeCompra = 55, IdItemDeImobilizado = 200, LeituraHorimetro = 1520 });
+        NumeroNotaFiscal = 4521, SerieNotaFiscal = "1", IdTipoDeEntrada = 1, IdFornecedor = 9, IdEmpresa = 2, IdAnoAgricola = 26, ValorLiquido = 1000M, IdUnidadeDeNegocio = 70,
+        DataDeEmissao = DateTime.Today.AddDays(-2), DataDeEntrada = DateTime.Today.AddDays(-1), DataDeVencimento = DateTime.Today.AddDays(30),
+        Itens = { itemDaOrdem(71, 10M, 1, "1102"), manutencao }
+      });
       return nota;
     }
 
@@ -180,7 +190,7 @@ namespace Domain.Tests.Compras
       nota.DataDeVencimento = nota.DataDeEntrada.AddDays(-1);
       nota.IdFornecedor = 0;
       nota.IdAnoAgricola = 0;
-      nota.Itens.ForEach(i => { i.IdItemDeOrdemDeCompra = null; i.IdOrdemDeCompra = null; });
+      nota.Itens.ForEach(i => i.IdItemDeOrdemDeCompra = null);
       repositorio.PermissoesPorFuncionalidade.ConsultaPermissao(3, 1122).Returns(new PermissaoPorFuncionalidadeBO());
 
       var linhas = Assert.Throws<Exception>(() => nota.Valida()).Message.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
