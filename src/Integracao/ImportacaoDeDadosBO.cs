@@ -1555,7 +1555,7 @@ namespace Domain.Integracao
                 var partidaCredito = new LancamentoContabilBO.Partida
                 {
                     ValorCredito = contaAPagar.ValorDosJurosProvisionados,
-                    IdContaContabil = IdContaContabil,
+                    IdContaContabil = contaAPagar.Fornecedor.IdContaFornecedor.GetValueOrDefault(),
                     IdClienteFornecedor = contaAPagar.IdFornecedor,
                 };
                 lancamento.AdicionaPartida(partidaDebito);

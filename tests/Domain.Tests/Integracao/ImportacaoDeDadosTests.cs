@@ -162,6 +162,7 @@ namespace Domain.Tests.Integracao
       Assert.Equal(new[] { (1101, (decimal?)1000M, (decimal?)null, (int?)null), (2101, null, 1000M, 7) }, principal.Partidas.Select(p => (p.IdContaContabil, p.ValorDebito, p.ValorCredito, p.IdClienteFornecedor)));
       Assert.Equal(900, lancamentos[2].Id);
       Assert.Equal(10M, lancamentos[1].Valor);
+      Assert.Equal(new[] { (1101, (decimal?)10M, (decimal?)null, (int?)null), (2101, null, 10M, 7) }, lancamentos[1].Partidas.Select(p => (p.IdContaContabil, p.ValorDebito, p.ValorCredito, p.IdClienteFornecedor)));
       principal.Valida();
 
       var semValidacao = this.importacao(null, contaAPagar("A", "1002"));
