@@ -106,11 +106,11 @@ namespace Domain.Financeiro
                                     remessa.LotesDeTitulos.Count + 
                                     (remessa.LoteDePixComChave == null ? 0 : 1) + (remessa.LoteDePixSemChave == null ? 0 : 1),
                 QuantidadeDeRegistros = 
-                                    (remessa.LoteDeDepositosProprioBanco == null ? 0 : remessa.LoteDeDepositosProprioBanco.Rodape.QuantidadeDeRegistros + 2) +
-                                    (remessa.LoteDeTed == null ? 0 : remessa.LoteDeTed.Rodape.QuantidadeDeRegistros + 2) +
-                                    remessa.LotesDeTitulos.Sum(l => l.Rodape.QuantidadeDeRegistros + 2) + 
-                                    (remessa.LoteDePixComChave == null ? 0 : remessa.LoteDePixComChave.Rodape.QuantidadeDeRegistros + 2) + 
-                                    (remessa.LoteDePixSemChave == null ? 0 : remessa.LoteDePixSemChave.Rodape.QuantidadeDeRegistros + 2),
+                                    (remessa.LoteDeDepositosProprioBanco == null ? 0 : remessa.LoteDeDepositosProprioBanco.Rodape.QuantidadeDeRegistros) +
+                                    (remessa.LoteDeTed == null ? 0 : remessa.LoteDeTed.Rodape.QuantidadeDeRegistros) +
+                                    remessa.LotesDeTitulos.Sum(l => l.Rodape.QuantidadeDeRegistros) + 
+                                    (remessa.LoteDePixComChave == null ? 0 : remessa.LoteDePixComChave.Rodape.QuantidadeDeRegistros) + 
+                                    (remessa.LoteDePixSemChave == null ? 0 : remessa.LoteDePixSemChave.Rodape.QuantidadeDeRegistros) + 2,
                 QuantidadeDeContasParaConciliacao = 0
             };
 

@@ -17,19 +17,22 @@ namespace Domain.Tests.Financeiro
       return new string(texto);
     }
 
+    // O Santander segue as posições da FEBRABAN; o Itaú, as suas.
+    private static bool santander(string banco) => banco == "033";
+
     private static string cabecalhoDeLote(string banco, int lote, string forma) =>
-      linha((0, banco), (3, lote.ToString("0000")), (7, "1"), (8, "C"), (9, "20"), (11, forma), (13, "040"), (17, "2"), (18, "12345678000195"), (52, "01500"), (58, "000000012345"), (71, "6"), (72, "FAZENDA BOA ESPERANCA"), (230, "00"));
+      linha((0, banco), (3, lote.ToString("0000")), (7, "1"), (8, "C"), (9, "20"), (11, forma), (13, "040"), (17, "2"), (18, "12345678000195"), (52, "01500"), (58, "000000012345"), (santander(banco) ? 70 : 71, "6"), (72, "FAZENDA BOA ESPERANCA"), (230, "00"));
 
     private static string segmentoA(string banco, int lote, int registro, string favorecido, string valor, string bancoFavorecido = "341") =>
       linha((0, banco), (3, lote.ToString("0000")), (7, "3"), (8, registro.ToString("00000")), (13, "A"), (14, "000"), (17, "018"), (20, bancoFavorecido), (43, favorecido),
-            (73, "77/1"), (93, "14122026"), (101, "REA"), (119, valor), (134, "NOSSO123"), (154, "15122026"), (162, valor), (197, "000042"), (203, "98765432000110"), (230, "00"));
+            (73, "77/1"), (93, "14122026"), (101, "REA"), (119, valor), (134, santander(banco) ? "NOSSO NUMERO 0000123" : "NOSSO123"), (154, "15122026"), (162, valor), (197, "000042"), (203, "98765432000110"), (230, "00"));
 
     private static string rodapeDeLote(string banco, int lote, string registros, string valor) =>
       linha((0, banco), (3, lote.ToString("0000")), (7, "5"), (17, registros), (23, valor), (230, "00"));
 
     private static ArquivoDePagamentosSerializadoDTO arquivo(string banco, string formaDaTed) => new ArquivoDePagamentosSerializadoDTO
     {
-      Cabecalho = linha((0, banco), (3, "0000"), (7, "0"), (14, "081"), (17, "2"), (18, "12345678000195"), (52, "01500"), (58, "000000012345"), (71, "6"),
+      Cabecalho = linha((0, banco), (3, "0000"), (7, "0"), (santander(banco) ? 163 : 14, "081"), (17, "2"), (18, "12345678000195"), (52, "01500"), (58, "000000012345"), (santander(banco) ? 70 : 71, "6"),
                         (72, "FAZENDA BOA ESPERANCA"), (102, "BANCO"), (142, "1"), (143, "14122026093015")),
       Lotes =
       {
@@ -62,7 +65,7 @@ namespace Domain.Tests.Financeiro
           {
             linha((0, banco), (3, "0004"), (7, "3"), (8, "00001"), (13, "J"), (14, "000"), (17, "23793381286000782713695000063305975520000370000".Substring(0, 44)),
                   (61, "DISTRIBUIDORA CENTRAL"), (91, "15122026"), (99, "000000000012000"), (114, "000000000000500"), (129, "000000000000000"),
-                  (144, "14122026"), (152, "000000000011500"), (182, "77/505"), (215, "000000000987654"), (230, "BD"))
+                  (144, "14122026"), (152, "000000000011500"), (182, "77/505"), santander(banco) ? (202, "00000000000000987654") : (215, "000000000987654"), (230, "BD"))
           },
           Rodape = rodapeDeLote(banco, 4, "000004", "000000000000011500")
         }
@@ -105,7 +108,11 @@ namespace Domain.Tests.Financeiro
       var remessa = new RemessaDePagamentosSantanderDeserializer().Deserializa(arquivo("033", "03"));
 
       Assert.Equal(300M, remessa.LoteDeTed.Depositos.Single().SegmentoA.ValorDoPagamento);
-      Assert.Equal(33, remessa.Cabecalho.CodigoDoBanco);
+      Assert.Equal(new[] { 33, 81 }, new[] { remessa.Cabecalho.CodigoDoBanco, remessa.Cabecalho.VersaoDoLayout });
+      Assert.Equal(new[] { "6", "6", "6", "6" }, new[] { remessa.Cabecalho.DigitoVerificadorDaConta, remessa.LoteDeTed.Cabecalho.DigitoVerificadorDaConta,
+        remessa.LotesDePix.Single().Cabecalho.DigitoVerificadorDaConta, remessa.LotesDeTitulos.Single().Cabecalho.DigitoVerificadorDaConta });
+      Assert.Equal(new[] { "NOSSO NUMERO 0000123", "NOSSO NUMERO 0000123", "00000000000000987654" }, new[] { remessa.LoteDeTed.Depositos.Single().SegmentoA.NossoNumero,
+        remessa.LotesDePix.Single().Transferencias.Single().SegmentoA.NossoNumero, remessa.LotesDeTitulos.Single().TitulosEmCobranca.Single().NossoNumero });
       Assert.Null(new RemessaDePagamentosSantanderDeserializer().Deserializa(arquivo("033", "41")).LoteDeTed);
     }
 

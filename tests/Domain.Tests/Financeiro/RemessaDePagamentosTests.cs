@@ -114,6 +114,7 @@ namespace Domain.Tests.Financeiro
       Assert.Equal(new object[] { "J", "77/504", 80M, 4 }, new object[] { boleto.Segmento, boleto.SeuNumero, boleto.ValorDoPagamento, remessa.LotesDeTitulos[0].Rodape.QuantidadeDeRegistros });
 
       Assert.Equal(4, remessa.Rodape.QuantidadeDeLotes);
+      Assert.Equal(proprio.Rodape.QuantidadeDeRegistros + ted.Rodape.QuantidadeDeRegistros + remessa.LotesDeTitulos.Sum(l => l.Rodape.QuantidadeDeRegistros) + 2, remessa.Rodape.QuantidadeDeRegistros);
       Assert.Equal(pagamentos.ValorAutorizado, remessa.LotesDeTitulos.Sum(l => l.Rodape.ValorDosPagamentos) + proprio.Rodape.ValorDosPagamentos + ted.Rodape.ValorDosPagamentos);
       Assert.Null(remessa.LoteDePixComChave);
     }
