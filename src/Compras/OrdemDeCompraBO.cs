@@ -952,6 +952,7 @@ namespace Domain.Compras
             this.VariacaoPercentualPermitida = ordemDTO.VariacaoPercentualPermitida;
 
             Dictionary<int, OrdemDeCompraBO.ItemBO> dictionary1 = this.Itens.ToDictionary<OrdemDeCompraBO.ItemBO, int>((Func<OrdemDeCompraBO.ItemBO, int>)(i => i.Id));
+            this.Itens.ForEach(i => this.PropertyChanged -= i.OrdemChanged);
             this.Itens.Clear();
             foreach (DataTransfer.DTO.OrdemDeCompraDTO.Item iten1 in ordemDTO.Itens)
             {
@@ -994,6 +995,7 @@ namespace Domain.Compras
             }
 
             Dictionary<int, OrdemDeCompraBO.Parcela> dictionary2 = this.Parcelas.ToDictionary<OrdemDeCompraBO.Parcela, int>((Func<OrdemDeCompraBO.Parcela, int>)(p => p.Id));
+            this.Parcelas.ForEach(p => this.PropertyChanged -= p.OrdemChanged);
             this.Parcelas.Clear();
             foreach (DataTransfer.DTO.OrdemDeCompraDTO.Parcela parcela1 in ordemDTO.Parcelas)
             {
@@ -1052,12 +1054,12 @@ namespace Domain.Compras
             this.NumeroDoPedido = ordemDTO.NumeroDoPedido;
             this.Observacoes = ordemDTO.Observacoes;
             this.PrazoDeEntrega = ordemDTO.PrazoDeEntrega;
-            this.QuantidadeDeItens = ordemDTO.Itens.Count<OrdemDeCompraIntegracaoRequestDTO.ItemDTO>();
+            this.QuantidadeDeItens = ordemDTO.Itens?.Count<OrdemDeCompraIntegracaoRequestDTO.ItemDTO>() ?? 0;
             this.Situacao = obtemSituacao();
             this.TipoDeOrdem = ordemDTO.TipoDeOrdem;
             this.Titulo = ordemDTO.Titulo;
             this.Total = ordemDTO.ValorLiquido;
-            this.ValorBruto = ordemDTO.Itens.Sum<OrdemDeCompraIntegracaoRequestDTO.ItemDTO>((Func<OrdemDeCompraIntegracaoRequestDTO.ItemDTO, Decimal>)(i => i.ValorBruto));
+            this.ValorBruto = ordemDTO.Itens?.Sum<OrdemDeCompraIntegracaoRequestDTO.ItemDTO>((Func<OrdemDeCompraIntegracaoRequestDTO.ItemDTO, Decimal>)(i => i.ValorBruto)) ?? Decimal.Zero;
 
 
             int obtemSituacao()
@@ -1067,6 +1069,7 @@ namespace Domain.Compras
                 return ordemDTO.IsPreAprovada ? 1 : 0;
             }
             this.VariacaoPercentualPermitida = ordemDTO.VariacaoPercentualPermitida;
+            this.Itens.ForEach(i => this.PropertyChanged -= i.OrdemChanged);
             this.Itens.Clear();
             if (ordemDTO.Itens != null)
             {
@@ -1116,6 +1119,7 @@ namespace Domain.Compras
                     }
                 }
             }
+            this.Parcelas.ForEach(p => this.PropertyChanged -= p.OrdemChanged);
             this.Parcelas.Clear();
             if (ordemDTO.Parcelas != null)
             {

@@ -33,10 +33,10 @@ namespace Domain.ContabilidadeGerencial
           return;
 
         idUnidadeMae = value;
+        unidadeMae = null;
 
         OnPropertyChanged(PropertyNames.UnidadeMae);
         OnPropertyChanged(PropertyNames.IdUnidadeMae);
-        unidadeMae = null;
       }
     }
 

@@ -251,7 +251,7 @@ namespace Domain.Financeiro
                 CodigoDoBanco = contaCorrente.Banco.Codigo.ToInt(),
                 CodigoDoLote = codigoDoLote,
                 TipoDeRegistro = 5,
-                QuantidadeDeRegistros = lote.Depositos.Count + 2,
+                QuantidadeDeRegistros = lote.Depositos.Count * 2 + 2,
                 ValorDosPagamentos = lote.Depositos.Sum(d => d.SegmentoA.ValorDoPagamento)
             };
 

@@ -31,7 +31,7 @@ namespace Domain.Frota
             if (fuelings.Itens == null || !fuelings.Itens.Any()) { return abastecimentos; }
             var usuario = repositorio.Usuarios.ConsultaUsuarioDaSessao();
 
-            var itensDeEstoque = repositorio.ItensDeEstoque.Lista().Where(i => i.InfoCombustivel != null && i.InfoCombustivel.CodigoNuntec.HasValue).ToDictionary(i => i.InfoCombustivel.CodigoNuntec);
+            var itensDeEstoque = repositorio.ItensDeEstoque.Lista().Where(i => i.InfoCombustivel != null && i.InfoCombustivel.CodigoNuntec.HasValue).ToLookup(i => i.InfoCombustivel.CodigoNuntec.Value);
             var itensDoImobilizado = repositorio.ItensDoImobilizado.ListaItensAtivos().Where(i => i.CodigoNuntec.HasValue).ToDictionary(i => i.CodigoNuntec);
             var locaisDeArmazenagem = repositorio.LocaisDeArmazenagem.ListaLocais().Where(l => l.CodigoNuntec.HasValue).ToDictionary(l => l.CodigoNuntec);
             var operacoesAgricolas = repositorio.OperacoesAgricolas.Lista().Where(o => o.CodigoNuntec.HasValue).ToDictionary(o => o.CodigoNuntec);
@@ -43,7 +43,7 @@ namespace Domain.Frota
                 {
                     erroDeImportacao.AppendLine(string.Format("Fueling id {0}: Ano exercício relativo a {1:dd/MM/yyyy} não cadastrado", fueling.Id, fueling.StartAt.Date));
                 }
-                var itemDeEstoque = itensDeEstoque.ContainsKey(fueling.Pointing.FuelId.ToInt()) ? itensDeEstoque[fueling.Pointing.FuelId.ToInt()] : null;
+                var itemDeEstoque = itensDeEstoque.Contains(fueling.Pointing.FuelId.ToInt()) ? itensDeEstoque[fueling.Pointing.FuelId.ToInt()].FirstOrDefault() : null;
                 if (itemDeEstoque == null)
                 {
                     erroDeImportacao.AppendLine(string.Format("Fueling id {0}: Item de estoque relacionado ao código Nuntec {1} não cadastrado", fueling.Id, fueling.Pointing.FuelId));

@@ -568,8 +568,8 @@ namespace Domain.Integracao
             var sumarioValorTotal = default(decimal);
             var sumarioValorDosJurosProvisionados = default(decimal);
             var ids = Itens.Where(i => i.ContaAPagar.IdOrigem.ToInt() > 0).Select(i => i.ContaAPagar.IdOrigem.ToInt()).Distinct().ToList();
-            var idInicial = ids.Min();
-            var idFinal = ids.Max();
+            var idInicial = ids.DefaultIfEmpty().Min();
+            var idFinal = ids.DefaultIfEmpty().Max();
             var contasAPagar = repositorio.ContasAPagar.ListaContasAPagarPorOrigem(IdUnidadeDeNegocio.Value, Constants.Constants.OrigensDeCadastros.Integracao, idInicial, idFinal).ToDictionary(c => c.IdOrigem.Value);
             repositorio.Associa(contasAPagar.Values);
             foreach (var item in Itens)
@@ -971,8 +971,8 @@ namespace Domain.Integracao
             var sumarioValorDosDescontosAAplicar = default(decimal);
             var sumarioValorTotal = default(decimal);
             var ids = Itens.Where(i => i.ContaAPagar.IdOrigem.ToInt() > 0).Select(i => i.ContaAPagar.IdOrigem.ToInt()).Distinct().ToList();
-            var idInicial = ids.Min();
-            var idFinal = ids.Max();
+            var idInicial = ids.DefaultIfEmpty().Min();
+            var idFinal = ids.DefaultIfEmpty().Max();
             var contasAReceber = repositorio.ContasAReceber.ListaContasAReceberPorOrigem(IdUnidadeDeNegocio.Value, Constants.Constants.OrigensDeCadastros.Integracao, idInicial, idFinal).ToDictionary(c => c.IdOrigem.Value);
             repositorio.Associa(contasAReceber.Values);
             foreach (var item in Itens)
@@ -1724,7 +1724,7 @@ namespace Domain.Integracao
 
         private void adapta(ContaAReceber contaAReceber, ContaAReceberBO contaAReceberBO)
         {
-            contaAReceberBO.DataEmissao = DateTime.Today;
+            contaAReceberBO.DataEmissao = DataDaTransacao.Date;
             contaAReceberBO.DataFluxoDeCaixa = contaAReceber.DataVencimento.ToDateTime("dd/MM/yyyy").Value;
             contaAReceberBO.DataVencimento = contaAReceberBO.DataFluxoDeCaixa;
             contaAReceberBO.IdAnoAgricola = contaAReceber.IdAnoAgricola;

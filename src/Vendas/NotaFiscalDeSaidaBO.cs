@@ -177,7 +177,7 @@ namespace Domain.Vendas
 		{
 			StringBuilder stringBuilder = new StringBuilder();
 			string text = repositorio.ParametrosDeSistema.ValorDeParametro("VERTICAL");
-			if ((InscricaoEstadual != null && !InscricaoEstadual.IsNumeracaoAutomatica && string.IsNullOrEmpty(NumeroNotaFiscal)) || Convert.ToInt64(NumeroNotaFiscal) == 0)
+			if ((InscricaoEstadual == null || !InscricaoEstadual.IsNumeracaoAutomatica) && (!long.TryParse(NumeroNotaFiscal, out long numero) || numero == 0))
 			{
 				stringBuilder.AppendLine("Número de nota inválido!");
 			}
@@ -352,7 +352,7 @@ namespace Domain.Vendas
 					IdOrigem = Id,
 					IdUnidadeDeMedida = item2.ItemDeEstoque.IdUnidade,
 					IdUnidadeDeVolume = item2.IdUnidadeDeMedida.Value,
-					IdUsuario = repositorio.Usuarios.ConsultaUsuarioDaSessao().Id,
+					IdUsuario = repositorio.Usuarios.ConsultaUsuarioDaSessao()?.Id ?? 0,
 					Multiplo = num,
 					Natureza = "ENTRADA",
 					NumeroDeVolumes = item2.Quantidade,

@@ -104,6 +104,12 @@ namespace Domain.Tests.Compras
       Assert.Equal(15, item.Origens.Single().IdItemDeOrdem);
       var parcela = Assert.Single(ordem.Parcelas);
       Assert.Equal(new DateTime?[] { new DateTime(2027, 1, 10), new DateTime(2026, 12, 1) }, new DateTime?[] { parcela.DataVencimento, parcela.MesDeReferencia });
+
+      var semItens = integracao();
+      semItens.Itens = null;
+      ordem.Atualiza(semItens);
+      Assert.Empty(ordem.Itens);
+      Assert.Equal(new object[] { 0, 0M }, new object[] { ordem.QuantidadeDeItens, ordem.ValorBruto });
     }
 
     [Fact]

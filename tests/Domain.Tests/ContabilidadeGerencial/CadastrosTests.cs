@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using DataTransfer.DTO;
 using Domain.ContabilidadeGerencial;
 using Domain.interfaces;
@@ -25,6 +26,14 @@ namespace Domain.Tests.ContabilidadeGerencial
       Assert.Equal(new byte[] { 1 }, unidade.TimeStamp);
       Assert.Same(mae, unidade.UnidadeMae);
       Assert.Same(repositorio, mae.Repositorio);
+      var outraMae = new UnidadeDeNegocioBO { Nome = "Matriz Norte" };
+      repositorio.UnidadesDeNegocio.ConsultaUnidade(3).Returns(outraMae);
+      UnidadeDeNegocioBO vista = null;
+      PropertyChangedEventHandler ouvinte = (s, e) => { if (e.PropertyName == "UnidadeMae") vista = unidade.UnidadeMae; };
+      unidade.PropertyChanged += ouvinte;
+      unidade.IdUnidadeMae = 3;
+      unidade.PropertyChanged -= ouvinte;
+      Assert.Same(outraMae, vista);
       unidade.IdUnidadeMae = 2;
       Assert.Equal("Unidade mãe 2 não encontrada!", Assert.Throws<Exception>(() => unidade.UnidadeMae).Message);
     }

@@ -101,7 +101,7 @@ namespace Domain.Tests.Financeiro
       Assert.Equal(0, deposito.SegmentoA.CodigoDaCamaraCentralizadora);
       Assert.Equal(new[] { 1, 2 }, new[] { deposito.SegmentoA.NumeroDoRegistro, deposito.SegmentoB.NumeroDoRegistro });
       Assert.Equal("Sinop", deposito.SegmentoB.NomeDaCidade);
-      Assert.Equal(new object[] { 3, 1250.5M }, new object[] { proprio.Rodape.QuantidadeDeRegistros, proprio.Rodape.ValorDosPagamentos });
+      Assert.Equal(new object[] { 4, 1250.5M }, new object[] { proprio.Rodape.QuantidadeDeRegistros, proprio.Rodape.ValorDosPagamentos });
 
       var ted = remessa.LoteDeTed;
       Assert.Equal(new[] { 2, 41 }, new[] { ted.Cabecalho.CodigoDoLote, ted.Cabecalho.FormaDePagamento });

@@ -26,6 +26,7 @@ namespace Domain.Tests.Frota
       repositorio.ItensDeEstoque.Lista().Returns(new List<ItemDeEstoqueBO>
       {
         new ItemDeEstoqueBO { Id = 100, InfoCombustivel = new ItemDeEstoqueBO.DadosDeCombustivel { CodigoNuntec = 1 } },
+        new ItemDeEstoqueBO { Id = 102, InfoCombustivel = new ItemDeEstoqueBO.DadosDeCombustivel { CodigoNuntec = 1 } },
         new ItemDeEstoqueBO { Id = 101 }
       });
       repositorio.ItensDoImobilizado.ListaItensAtivos().Returns(new List<ItemDeImobilizadoBO>

@@ -136,6 +136,10 @@ namespace Domain.Tests.Integracao
       Assert.Equal(new[] { "Operação não permitida para títulos já pagos." }, erros(ruim, 3));
       Assert.Equal(new[] { "A conta a pagar com id 1005 NÃO consta no sistema." }, erros(ruim, 4));
       Assert.Equal(new[] { "Número de registros diferente do declarado.", "Soma do valor principal diferente do declarado.", "Soma do valor total diferente do declarado.", "Soma do valor dos juros provionados diferente do declarado." }, erros(ruim, null));
+
+      var semIdNumerico = this.importacao("1;1000,00;1010,00;10,00", contaAPagar("I", "abc"));
+      semIdNumerico.ValidaContasAPagar();
+      Assert.Equal(new[] { "O identificador (id) do título deve conter apenas números." }, erros(semIdNumerico, 1));
     }
 
     [Fact]
@@ -196,6 +200,9 @@ namespace Domain.Tests.Integracao
       Assert.Equal(new[] { "Valor total informado não confere com o calculado." }, erros(importacao, 4));
       Assert.Equal(new[] { "Soma do valor principal diferente do declarado.", "Soma do valor total diferente do declarado." }, erros(importacao, null));
       Assert.Equal(7, importacao.Itens[0].ContaAReceber.IdCliente);
+
+      var semIdNumerico = contasAReceberValidadas("1;1000,00;20,00;10,00;5,00;15,00;1020,00", contaAReceber("I", "abc"));
+      Assert.Equal(new[] { "O identificador (id) do título deve conter apenas números." }, erros(semIdNumerico, 1));
     }
 
     [Fact]
@@ -206,7 +213,7 @@ namespace Domain.Tests.Integracao
       var nova = Assert.Single(importacao.CriaContaAReceber());
       var alterada = Assert.Single(importacao.AlteraContasAReceber());
 
-      Assert.Equal(new object[] { DateTime.Today, DateTime.Today.AddDays(30), 7, 26, 2001, 1000M, 20M, 10M, 5M, 15M, true, 5, 70, "Integração" },
+      Assert.Equal(new object[] { new DateTime(2026, 12, 9), DateTime.Today.AddDays(30), 7, 26, 2001, 1000M, 20M, 10M, 5M, 15M, true, 5, 70, "Integração" },
         new object[] { nova.DataEmissao, nova.DataVencimento, nova.IdCliente, nova.IdAnoAgricola, nova.IdOrigem, nova.ValorPrincipal, nova.ValorDosJurosAReceber, nova.ValorDaMultaAReceber, nova.ValorDeOutrosAcrescimosAReceber, nova.ValorDosDescontosAAplicar, nova.IsProtestar, nova.DiasProtesto, nova.IdUnidadeDeNegocio, nova.Origem });
       Assert.Equal(new object[] { 602, 600M }, new object[] { alterada.Id, alterada.ValorPrincipal });
 

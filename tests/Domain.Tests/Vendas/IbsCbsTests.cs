@@ -64,6 +64,9 @@ namespace Domain.Tests.Vendas
       Assert.Equal(new decimal?[] { 3M, 4M, 12M }, new[] { ibsCbs.ValorIbsTransferido, ibsCbs.ValorCbsTransferido, ibsCbs.ValorCredPresIbsZfm });
       Assert.Equal(new[] { "2026-11", "1" }, new[] { ibsCbs.CompetApurCredPresIbsZfm, ibsCbs.TipoCredPresIbsZfm });
       Assert.Equal(new object[] { 1, 2, 0.1M, 1M, 0.2M, 2M, 0.9M, 9M }, new object[] { ibsCbs.IdCstRegularIbsCbs, ibsCbs.IdClassTribRegularIbsCbs, ibsCbs.AliquotaRegularIbsUf, ibsCbs.ValorRegularIbsUf, ibsCbs.AliquotaRegularIbsMunicipio, ibsCbs.ValorRegularIbsMunicipio, ibsCbs.AliquotaRegularCbs, ibsCbs.ValorRegularCbs });
+
+      ibsCbs.Atualiza(new IbsCbsDTO { IbsCbsRegimeGeral = new IbsCbsDTO.RegimeGeral { ValorBcIbsCbs = 800M, IbsDaUF = tributo(10) } });
+      Assert.Equal(new decimal?[] { 800M, 10M, null, null, null }, new[] { ibsCbs.ValorBcIbsCbs, ibsCbs.AliquotaIbsUf, ibsCbs.AliquotaCbs, ibsCbs.ValorCbs, ibsCbs.ValorCredPresIbs });
     }
 
     [Fact]

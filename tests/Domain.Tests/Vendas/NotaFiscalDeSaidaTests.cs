@@ -147,9 +147,11 @@ namespace Domain.Tests.Vendas
       nf.IsNotaFiscalFatura = true;
       nf.AdicionaDuplicata(duplicata(0, 1000M, 1));
       nf.Valida();
+      nf.NumeroNotaFiscal = null;
+      nf.Valida();
 
       var ruim = nota(item(quantidade: 0M, unidade: null), item());
-      ruim.NumeroNotaFiscal = "0";
+      ruim.NumeroNotaFiscal = "15A";
       ruim.SerieNotaFiscal = " ";
       ruim.IdNaturezaDeOperacao = 0;
       ruim.DataDeEmissao = DateTime.Today.AddDays(2);
