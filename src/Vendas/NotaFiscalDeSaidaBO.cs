@@ -8,6 +8,7 @@ using System.Linq;
 using System.Text;
 using DataTransfer.DTO;
 using Domain.Evento;
+using Infra.TypeExtension;
 
 namespace Domain.Vendas
 {
@@ -177,7 +178,7 @@ namespace Domain.Vendas
 		{
 			StringBuilder stringBuilder = new StringBuilder();
 			string text = repositorio.ParametrosDeSistema.ValorDeParametro("VERTICAL");
-			if ((InscricaoEstadual == null || !InscricaoEstadual.IsNumeracaoAutomatica) && (!long.TryParse(NumeroNotaFiscal, out long numero) || numero == 0))
+			if ((InscricaoEstadual == null || !InscricaoEstadual.IsNumeracaoAutomatica) && NumeroNotaFiscal.ToLong() == 0)
 			{
 				stringBuilder.AppendLine("Número de nota inválido!");
 			}
