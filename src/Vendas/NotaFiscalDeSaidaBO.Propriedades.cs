@@ -10,7 +10,7 @@ using Domain.Financeiro;
 
 namespace Domain.Vendas
 {
-  // A metade da nota fiscal de saída com o cabeçalho, as listas, as consultas e as classes Duplicata e Evento, e a metade do Item com os seus campos.
+  // A parte da nota fiscal de saída com o cabeçalho, as listas, as consultas e as classes Duplicata e Evento, e a parte do Item com os seus campos.
   public partial class NotaFiscalDeSaidaBO : BasicBO
   {
     private string numeroNotaFiscal;

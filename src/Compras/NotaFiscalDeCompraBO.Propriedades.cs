@@ -10,7 +10,7 @@ using Domain.Financeiro;
 
 namespace Domain.Compras
 {
-  // A metade da nota fiscal de compra com o cabeçalho, os itens, as retenções, as notas referenciadas e as consultas.
+  // A parte da nota fiscal de compra com o cabeçalho, os itens, as retenções, as notas referenciadas e as consultas.
   public partial class NotaFiscalDeCompraBO : BasicBO
   {
     private string chaveDeAcesso;
