@@ -14,110 +14,110 @@ namespace Domain.Vendas
         public partial class Item : BasicBO
         {
 
-            public decimal ValorPisSt { get => euh; set { if (Decimal.Equals(euh, value)) return; euh = value; Evt(e => e.ValorPisSt); } }
+            public decimal ValorPisSt { get => valorPisSt; set { if (Decimal.Equals(valorPisSt, value)) return; valorPisSt = value; Evt(e => e.ValorPisSt); } }
 
-            public decimal ValorCofins { get => eui; set { if (Decimal.Equals(eui, value)) return; eui = value; Evt(e => e.ValorDosTributos); Evt(e => e.ValorCofins); } }
+            public decimal ValorCofins { get => valorCofins; set { if (Decimal.Equals(valorCofins, value)) return; valorCofins = value; Evt(e => e.ValorDosTributos); Evt(e => e.ValorCofins); } }
 
-            public decimal ValorCofinsSt { get => euj; set { if (Decimal.Equals(euj, value)) return; euj = value; Evt(e => e.ValorCofinsSt); } }
+            public decimal ValorCofinsSt { get => valorCofinsSt; set { if (Decimal.Equals(valorCofinsSt, value)) return; valorCofinsSt = value; Evt(e => e.ValorCofinsSt); } }
 
-            public decimal ValorFrete { get => euk; set { if (Decimal.Equals(euk, value)) return; euk = value; Evt(e => e.ValorFrete); } }
+            public decimal ValorFrete { get => valorFrete; set { if (Decimal.Equals(valorFrete, value)) return; valorFrete = value; Evt(e => e.ValorFrete); } }
 
-            public decimal ValorSeguro { get => eul; set { if (Decimal.Equals(eul, value)) return; eul = value; Evt(e => e.ValorSeguro); } }
+            public decimal ValorSeguro { get => valorSeguro; set { if (Decimal.Equals(valorSeguro, value)) return; valorSeguro = value; Evt(e => e.ValorSeguro); } }
 
-            public decimal ValorOutrasDespesas { get => eum; set { if (Decimal.Equals(eum, value)) return; eum = value; Evt(e => e.ValorOutrasDespesas); } }
+            public decimal ValorOutrasDespesas { get => valorOutrasDespesas; set { if (Decimal.Equals(valorOutrasDespesas, value)) return; valorOutrasDespesas = value; Evt(e => e.ValorOutrasDespesas); } }
 
-            public decimal ValorAcrescimosEDescontos { get => eun; set { if (Decimal.Equals(eun, value)) return; eun = value; Evt(e => e.ValorAcrescimosEDescontos); } }
+            public decimal ValorAcrescimosEDescontos { get => valorAcrescimosEDescontos; set { if (Decimal.Equals(valorAcrescimosEDescontos, value)) return; valorAcrescimosEDescontos = value; Evt(e => e.ValorAcrescimosEDescontos); } }
 
-            public decimal ValorLiquido { get => euo; set { if (Decimal.Equals(euo, value)) return; euo = value; Evt(e => e.ValorLiquido); } }
+            public decimal ValorLiquido { get => valorLiquido; set { if (Decimal.Equals(valorLiquido, value)) return; valorLiquido = value; Evt(e => e.ValorLiquido); } }
 
-            public int? IdContratoDeServicos { get => eup; set { if (Nullable.Equals(eup, value)) return; eup = value; Evt(e => e.IdContratoDeServicos); } }
+            public int? IdContratoDeServicos { get => idContratoDeServicos; set { if (Nullable.Equals(idContratoDeServicos, value)) return; idContratoDeServicos = value; Evt(e => e.IdContratoDeServicos); } }
 
-            public string CstIcms { get => euq; set { if (String.Equals(euq, value)) return; euq = value; Evt(e => e.CstIcms); } }
+            public string CstIcms { get => cstIcms; set { if (String.Equals(cstIcms, value)) return; cstIcms = value; Evt(e => e.CstIcms); } }
 
-            public string CstPis { get => eur; set { if (String.Equals(eur, value)) return; eur = value; Evt(e => e.CstPis); } }
+            public string CstPis { get => cstPis; set { if (String.Equals(cstPis, value)) return; cstPis = value; Evt(e => e.CstPis); } }
 
-            public string CstCofins { get => eus; set { if (String.Equals(eus, value)) return; eus = value; Evt(e => e.CstCofins); } }
+            public string CstCofins { get => cstCofins; set { if (String.Equals(cstCofins, value)) return; cstCofins = value; Evt(e => e.CstCofins); } }
 
-            public string Csosn { get => eut; set { if (String.Equals(eut, value)) return; eut = value; Evt(e => e.Csosn); } }
+            public string Csosn { get => csosn; set { if (String.Equals(csosn, value)) return; csosn = value; Evt(e => e.Csosn); } }
 
-            public string ModalidadeBcIcms { get => euu; set { if (String.Equals(euu, value)) return; euu = value; Evt(e => e.ModalidadeBcIcms); } }
+            public string ModalidadeBcIcms { get => modalidadeBcIcms; set { if (String.Equals(modalidadeBcIcms, value)) return; modalidadeBcIcms = value; Evt(e => e.ModalidadeBcIcms); } }
 
-            public string ModalidadeBcIcmsSt { get => euv; set { if (String.Equals(euv, value)) return; euv = value; Evt(e => e.ModalidadeBcIcmsSt); } }
+            public string ModalidadeBcIcmsSt { get => modalidadeBcIcmsSt; set { if (String.Equals(modalidadeBcIcmsSt, value)) return; modalidadeBcIcmsSt = value; Evt(e => e.ModalidadeBcIcmsSt); } }
 
-            public decimal ValorBcIcms { get => euw; set { if (Decimal.Equals(euw, value)) return; euw = value; Evt(e => e.ValorBcIcms); } }
+            public decimal ValorBcIcms { get => valorBcIcms; set { if (Decimal.Equals(valorBcIcms, value)) return; valorBcIcms = value; Evt(e => e.ValorBcIcms); } }
 
-            public decimal ValorBcIcmsSt { get => eux; set { if (Decimal.Equals(eux, value)) return; eux = value; Evt(e => e.ValorBcIcmsSt); } }
+            public decimal ValorBcIcmsSt { get => valorBcIcmsSt; set { if (Decimal.Equals(valorBcIcmsSt, value)) return; valorBcIcmsSt = value; Evt(e => e.ValorBcIcmsSt); } }
 
-            public decimal ValorBcIcmsUfDestino { get => euy; set { if (Decimal.Equals(euy, value)) return; euy = value; Evt(e => e.ValorBcIcmsUfDestino); } }
+            public decimal ValorBcIcmsUfDestino { get => valorBcIcmsUfDestino; set { if (Decimal.Equals(valorBcIcmsUfDestino, value)) return; valorBcIcmsUfDestino = value; Evt(e => e.ValorBcIcmsUfDestino); } }
 
-            public decimal ValorBcIcmsDesonerado { get => euz; set { if (Decimal.Equals(euz, value)) return; euz = value; Evt(e => e.ValorBcIcmsDesonerado); } }
+            public decimal ValorBcIcmsDesonerado { get => valorBcIcmsDesonerado; set { if (Decimal.Equals(valorBcIcmsDesonerado, value)) return; valorBcIcmsDesonerado = value; Evt(e => e.ValorBcIcmsDesonerado); } }
 
-            public decimal ValorBcPis { get => eva; set { if (Decimal.Equals(eva, value)) return; eva = value; Evt(e => e.ValorBcPis); } }
+            public decimal ValorBcPis { get => valorBcPis; set { if (Decimal.Equals(valorBcPis, value)) return; valorBcPis = value; Evt(e => e.ValorBcPis); } }
 
-            public decimal ValorBcPisSt { get => evb; set { if (Decimal.Equals(evb, value)) return; evb = value; Evt(e => e.ValorBcPisSt); } }
+            public decimal ValorBcPisSt { get => valorBcPisSt; set { if (Decimal.Equals(valorBcPisSt, value)) return; valorBcPisSt = value; Evt(e => e.ValorBcPisSt); } }
 
-            public decimal ValorBcCofins { get => evc; set { if (Decimal.Equals(evc, value)) return; evc = value; Evt(e => e.ValorBcCofins); } }
+            public decimal ValorBcCofins { get => valorBcCofins; set { if (Decimal.Equals(valorBcCofins, value)) return; valorBcCofins = value; Evt(e => e.ValorBcCofins); } }
 
-            public decimal ValorBcCofinsSt { get => evd; set { if (Decimal.Equals(evd, value)) return; evd = value; Evt(e => e.ValorBcCofinsSt); } }
+            public decimal ValorBcCofinsSt { get => valorBcCofinsSt; set { if (Decimal.Equals(valorBcCofinsSt, value)) return; valorBcCofinsSt = value; Evt(e => e.ValorBcCofinsSt); } }
 
-            public decimal AliquotaIcms { get => eve; set { if (Decimal.Equals(eve, value)) return; eve = value; Evt(e => e.AliquotaIcms); } }
+            public decimal AliquotaIcms { get => aliquotaIcms; set { if (Decimal.Equals(aliquotaIcms, value)) return; aliquotaIcms = value; Evt(e => e.AliquotaIcms); } }
 
-            public decimal AliquotaIcmsSt { get => evf; set { if (Decimal.Equals(evf, value)) return; evf = value; Evt(e => e.AliquotaIcmsSt); } }
+            public decimal AliquotaIcmsSt { get => aliquotaIcmsSt; set { if (Decimal.Equals(aliquotaIcmsSt, value)) return; aliquotaIcmsSt = value; Evt(e => e.AliquotaIcmsSt); } }
 
-            public decimal AliquotaIcmsUfDestino { get => evg; set { if (Decimal.Equals(evg, value)) return; evg = value; Evt(e => e.AliquotaIcmsUfDestino); } }
+            public decimal AliquotaIcmsUfDestino { get => aliquotaIcmsUfDestino; set { if (Decimal.Equals(aliquotaIcmsUfDestino, value)) return; aliquotaIcmsUfDestino = value; Evt(e => e.AliquotaIcmsUfDestino); } }
 
-            public decimal AliquotaIcmsInterestadual { get => evh; set { if (Decimal.Equals(evh, value)) return; evh = value; Evt(e => e.AliquotaIcmsInterestadual); } }
+            public decimal AliquotaIcmsInterestadual { get => aliquotaIcmsInterestadual; set { if (Decimal.Equals(aliquotaIcmsInterestadual, value)) return; aliquotaIcmsInterestadual = value; Evt(e => e.AliquotaIcmsInterestadual); } }
 
-            public decimal AliquotaIcmsDesonerado { get => evi; set { if (Decimal.Equals(evi, value)) return; evi = value; Evt(e => e.AliquotaIcmsDesonerado); } }
+            public decimal AliquotaIcmsDesonerado { get => aliquotaIcmsDesonerado; set { if (Decimal.Equals(aliquotaIcmsDesonerado, value)) return; aliquotaIcmsDesonerado = value; Evt(e => e.AliquotaIcmsDesonerado); } }
 
-            public decimal AliquotaPis { get => evj; set { if (Decimal.Equals(evj, value)) return; evj = value; Evt(e => e.AliquotaPis); } }
+            public decimal AliquotaPis { get => aliquotaPis; set { if (Decimal.Equals(aliquotaPis, value)) return; aliquotaPis = value; Evt(e => e.AliquotaPis); } }
 
-            public decimal AliquotaPisSt { get => evk; set { if (Decimal.Equals(evk, value)) return; evk = value; Evt(e => e.AliquotaPisSt); } }
+            public decimal AliquotaPisSt { get => aliquotaPisSt; set { if (Decimal.Equals(aliquotaPisSt, value)) return; aliquotaPisSt = value; Evt(e => e.AliquotaPisSt); } }
 
-            public decimal AliquotaCofins { get => evl; set { if (Decimal.Equals(evl, value)) return; evl = value; Evt(e => e.AliquotaCofins); } }
+            public decimal AliquotaCofins { get => aliquotaCofins; set { if (Decimal.Equals(aliquotaCofins, value)) return; aliquotaCofins = value; Evt(e => e.AliquotaCofins); } }
 
-            public decimal AliquotaCofinsSt { get => evm; set { if (Decimal.Equals(evm, value)) return; evm = value; Evt(e => e.AliquotaCofinsSt); } }
+            public decimal AliquotaCofinsSt { get => aliquotaCofinsSt; set { if (Decimal.Equals(aliquotaCofinsSt, value)) return; aliquotaCofinsSt = value; Evt(e => e.AliquotaCofinsSt); } }
 
-            public string MotivoDesoneracaoIcms { get => evn; set { if (String.Equals(evn, value)) return; evn = value; Evt(e => e.MotivoDesoneracaoIcms); } }
+            public string MotivoDesoneracaoIcms { get => motivoDesoneracaoIcms; set { if (String.Equals(motivoDesoneracaoIcms, value)) return; motivoDesoneracaoIcms = value; Evt(e => e.MotivoDesoneracaoIcms); } }
 
-            public decimal PercDiferimentoIcms { get => evo; set { if (Decimal.Equals(evo, value)) return; evo = value; Evt(e => e.ValorIcmsDiferido); Evt(e => e.ValorIcmsDevido); Evt(e => e.ValorDosTributos); Evt(e => e.PercDiferimentoIcms); } }
+            public decimal PercDiferimentoIcms { get => percDiferimentoIcms; set { if (Decimal.Equals(percDiferimentoIcms, value)) return; percDiferimentoIcms = value; Evt(e => e.ValorIcmsDiferido); Evt(e => e.ValorIcmsDevido); Evt(e => e.ValorDosTributos); Evt(e => e.PercDiferimentoIcms); } }
 
-            public string CodigoBeneficioFiscalUF { get => evp; set { if (String.Equals(evp, value)) return; evp = value; Evt(e => e.CodigoBeneficioFiscalUF); } }
+            public string CodigoBeneficioFiscalUF { get => codigoBeneficioFiscalUF; set { if (String.Equals(codigoBeneficioFiscalUF, value)) return; codigoBeneficioFiscalUF = value; Evt(e => e.CodigoBeneficioFiscalUF); } }
 
-            public int? IdImovelRural { get => evq; set { if (Nullable.Equals(evq, value)) return; evq = value; Evt(e => e.IdImovelRural); } }
+            public int? IdImovelRural { get => idImovelRural; set { if (Nullable.Equals(idImovelRural, value)) return; idImovelRural = value; Evt(e => e.IdImovelRural); } }
 
-            public bool IsIsentoDeRetencoes { get => evr; set { if (evr == value) return; evr = value; Evt(e => e.IsIsentoDeRetencoes); } }
+            public bool IsIsentoDeRetencoes { get => isIsentoDeRetencoes; set { if (isIsentoDeRetencoes == value) return; isIsentoDeRetencoes = value; Evt(e => e.IsIsentoDeRetencoes); } }
 
-            public decimal PercReducaoBcIcms { get => evs; set { if (Decimal.Equals(evs, value)) return; evs = value; Evt(e => e.PercReducaoBcIcms); } }
+            public decimal PercReducaoBcIcms { get => percReducaoBcIcms; set { if (Decimal.Equals(percReducaoBcIcms, value)) return; percReducaoBcIcms = value; Evt(e => e.PercReducaoBcIcms); } }
 
 
-            public string CEnqIpi { get => evt; set { if (String.Equals(evt, value)) return; evt = value; Evt(e => e.CEnqIpi); } }
+            public string CEnqIpi { get => cEnqIpi; set { if (String.Equals(cEnqIpi, value)) return; cEnqIpi = value; Evt(e => e.CEnqIpi); } }
 
-            public string CstIpi { get => evu; set { if (String.Equals(evu, value)) return; evu = value; Evt(e => e.CstIpi); } }
+            public string CstIpi { get => cstIpi; set { if (String.Equals(cstIpi, value)) return; cstIpi = value; Evt(e => e.CstIpi); } }
 
-            public decimal AliquotaIpi { get => evv; set { if (Decimal.Equals(evv, value)) return; evv = value; Evt(e => e.AliquotaIpi); } }
+            public decimal AliquotaIpi { get => aliquotaIpi; set { if (Decimal.Equals(aliquotaIpi, value)) return; aliquotaIpi = value; Evt(e => e.AliquotaIpi); } }
 
-            public IbsCbsBO IbsCbs { get => evw; set { if (Equals(evw, value)) return; evw = value; Evt(e => e.IbsCbs); } }
+            public IbsCbsBO IbsCbs { get => ibsCbs; set { if (Equals(ibsCbs, value)) return; ibsCbs = value; Evt(e => e.IbsCbs); } }
 
-            public Domain.ContabilidadeGerencial.CodificacaoContabilBO CodificacaoDoDebito { get => evx; set { if (Equals(evx, value)) return; evx = value; Evt(e => e.CodificacaoDoDebito); } }
+            public Domain.ContabilidadeGerencial.CodificacaoContabilBO CodificacaoDoDebito { get => codificacaoDoDebito; set { if (Equals(codificacaoDoDebito, value)) return; codificacaoDoDebito = value; Evt(e => e.CodificacaoDoDebito); } }
 
-            public Domain.ContabilidadeGerencial.CodificacaoContabilBO CodificacaoDoCredito { get => evy; set { if (Equals(evy, value)) return; evy = value; Evt(e => e.CodificacaoDoCredito); } }
+            public Domain.ContabilidadeGerencial.CodificacaoContabilBO CodificacaoDoCredito { get => codificacaoDoCredito; set { if (Equals(codificacaoDoCredito, value)) return; codificacaoDoCredito = value; Evt(e => e.CodificacaoDoCredito); } }
 
-            public int? IdCstIS { get => evz; set { if (Nullable.Equals(evz, value)) return; evz = value; Evt(e => e.IdCstIS); } }
+            public int? IdCstIS { get => idCstIS; set { if (Nullable.Equals(idCstIS, value)) return; idCstIS = value; Evt(e => e.IdCstIS); } }
 
-            public int? IdClassTribIS { get => ewa; set { if (Nullable.Equals(ewa, value)) return; ewa = value; Evt(e => e.IdClassTribIS); } }
+            public int? IdClassTribIS { get => idClassTribIS; set { if (Nullable.Equals(idClassTribIS, value)) return; idClassTribIS = value; Evt(e => e.IdClassTribIS); } }
 
-            public decimal? ValorBcIs { get => ewb; set { if (Nullable.Equals(ewb, value)) return; ewb = value; Evt(e => e.ValorBcIs); } }
+            public decimal? ValorBcIs { get => valorBcIs; set { if (Nullable.Equals(valorBcIs, value)) return; valorBcIs = value; Evt(e => e.ValorBcIs); } }
 
-            public decimal? AliquotaIs { get => ewc; set { if (Nullable.Equals(ewc, value)) return; ewc = value; Evt(e => e.AliquotaIs); } }
+            public decimal? AliquotaIs { get => aliquotaIs; set { if (Nullable.Equals(aliquotaIs, value)) return; aliquotaIs = value; Evt(e => e.AliquotaIs); } }
 
-            public decimal? AliquotaIsEspecifica { get => ewd; set { if (Nullable.Equals(ewd, value)) return; ewd = value; Evt(e => e.AliquotaIsEspecifica); } }
+            public decimal? AliquotaIsEspecifica { get => aliquotaIsEspecifica; set { if (Nullable.Equals(aliquotaIsEspecifica, value)) return; aliquotaIsEspecifica = value; Evt(e => e.AliquotaIsEspecifica); } }
 
-            public string UTribIs { get => ewe; set { if (String.Equals(ewe, value)) return; ewe = value; Evt(e => e.UTribIs); } }
+            public string UTribIs { get => uTribIs; set { if (String.Equals(uTribIs, value)) return; uTribIs = value; Evt(e => e.UTribIs); } }
 
-            public decimal? QuantidadeTributavelIs { get => ewf; set { if (Nullable.Equals(ewf, value)) return; ewf = value; Evt(e => e.QuantidadeTributavelIs); } }
+            public decimal? QuantidadeTributavelIs { get => quantidadeTributavelIs; set { if (Nullable.Equals(quantidadeTributavelIs, value)) return; quantidadeTributavelIs = value; Evt(e => e.QuantidadeTributavelIs); } }
 
-            public decimal? ValorIs { get => ewg; set { if (Nullable.Equals(ewg, value)) return; ewg = value; Evt(e => e.ValorIs); } }
+            public decimal? ValorIs { get => valorIs; set { if (Nullable.Equals(valorIs, value)) return; valorIs = value; Evt(e => e.ValorIs); } }
 
             public decimal PesoEmKg
             {
@@ -174,12 +174,12 @@ namespace Domain.Vendas
 
             public NotaFiscalDeSaidaBO Nota
             {
-                get => ewh;
+                get => nota;
                 internal set
                 {
-                    if (Equals(ewh, value))
+                    if (Equals(nota, value))
                         return;
-                    ewh = value;
+                    nota = value;
                     Evt(e => e.MovimentoDeEstoque);
                     Evt(e => e.ItemDeConfirmacaoDeEntrega);
                     Evt(e => e.Nota);

@@ -270,25 +270,25 @@ namespace Domain.Vendas
 
     public partial class Item : BasicBO
     {
-      private decimal euh, eui, euj, euk, eul, eum, eun, euo;
-      private int? eup;
-      private string euq, eur, eus, eut, euu, euv;
-      private decimal euw, eux, euy, euz, eva, evb, evc, evd, eve, evf, evg, evh, evi, evj, evk, evl, evm;
-      private string evn;
-      private decimal evo;
-      private string evp;
-      private int? evq;
-      private bool evr;
-      private decimal evs;
-      private string evt, evu;
-      private decimal evv;
-      private IbsCbsBO evw;
-      private CodificacaoContabilBO evx, evy;
-      private int? evz, ewa;
-      private decimal? ewb, ewc, ewd;
-      private string ewe;
-      private decimal? ewf, ewg;
-      private NotaFiscalDeSaidaBO ewh;
+      private decimal valorPisSt, valorCofins, valorCofinsSt, valorFrete, valorSeguro, valorOutrasDespesas, valorAcrescimosEDescontos, valorLiquido;
+      private int? idContratoDeServicos;
+      private string cstIcms, cstPis, cstCofins, csosn, modalidadeBcIcms, modalidadeBcIcmsSt;
+      private decimal valorBcIcms, valorBcIcmsSt, valorBcIcmsUfDestino, valorBcIcmsDesonerado, valorBcPis, valorBcPisSt, valorBcCofins, valorBcCofinsSt, aliquotaIcms, aliquotaIcmsSt, aliquotaIcmsUfDestino, aliquotaIcmsInterestadual, aliquotaIcmsDesonerado, aliquotaPis, aliquotaPisSt, aliquotaCofins, aliquotaCofinsSt;
+      private string motivoDesoneracaoIcms;
+      private decimal percDiferimentoIcms;
+      private string codigoBeneficioFiscalUF;
+      private int? idImovelRural;
+      private bool isIsentoDeRetencoes;
+      private decimal percReducaoBcIcms;
+      private string cEnqIpi, cstIpi;
+      private decimal aliquotaIpi;
+      private IbsCbsBO ibsCbs;
+      private CodificacaoContabilBO codificacaoDoDebito, codificacaoDoCredito;
+      private int? idCstIS, idClassTribIS;
+      private decimal? valorBcIs, aliquotaIs, aliquotaIsEspecifica;
+      private string uTribIs;
+      private decimal? quantidadeTributavelIs, valorIs;
+      private NotaFiscalDeSaidaBO nota;
 
       private int? idItem;
       private ItemDeEstoqueBO itemDeEstoque;
