@@ -16,14 +16,14 @@ namespace Domain.Vendas
 	{
 		public void AtualizaDuplicatas(AlteracaoDeDuplicatasDTO alteracao)
 		{
-			Dictionary<int, Duplicata> duplicatasRecebidasPorId = Duplicatas.ToDictionary((Duplicata d) => d.IdContaAReceber);
+			Dictionary<int, Duplicata> duplicatasRecebidasPorId = Duplicatas.ToDictionary(d => d.IdContaAReceber);
 			RemoveDuplicatas(Duplicatas.ToList());
 			foreach (AlteracaoDeDuplicatasDTO.DuplicataDTO duplicataDTO in alteracao.DuplicatasPropostas)
 			{
 				Duplicata duplicata = ((duplicataDTO.Id > 0 && duplicatasRecebidasPorId.ContainsKey(duplicataDTO.Id)) ? duplicatasRecebidasPorId[duplicataDTO.Id] : new Duplicata());
 				duplicata.DataVencimento = duplicataDTO.DataVencimento;
 				duplicata.IdContaAReceber = duplicataDTO.Id;
-				duplicata.IdNota = base.Id;
+				duplicata.IdNota = Id;
 				duplicata.IdUnidadeDeNegocio = ((!Itens.Any() || Itens.First().CodificacaoDoCredito == null || !Itens.First().CodificacaoDoCredito.IdUnidadeDeNegocio.HasValue) ? default(int?) : Itens.First().CodificacaoDoCredito.UnidadeDeNegocio.IdUnidadeMae);
 				duplicata.NumeroParcela = duplicataDTO.NumeroParcela;
 				duplicata.ValorPrincipal = duplicataDTO.Valor;
@@ -32,26 +32,26 @@ namespace Domain.Vendas
 			}
 			if (IsNotaFiscalFatura && Duplicatas.Any() && Pedido != null)
 			{
-				decimal num = Pedido.ValorTotal - ValorLiquido;
-				decimal num2 = ((num > 0m) ? num : 0m);
-				decimal num3 = ((num < 0m) ? (-num) : 0m);
-				List<RecebimentoDeTituloBO> list = (IdsContasAReceber.Any() ? repositorio.RecebimentosDeTitulos.ListaRecebimentosDosTitulos(IdsContasAReceber) : new List<RecebimentoDeTituloBO>());
-				decimal num4 = (list.Any() ? list.Sum((RecebimentoDeTituloBO r) => r.ValorDeOutrosAcrescimos) : 0m);
-				decimal num5 = (list.Any() ? list.Sum((RecebimentoDeTituloBO r) => r.ValorDosDescontos) : 0m);
-				decimal num6 = num2 - num4;
-				decimal num7 = num3 - num5;
-				if (num2 > 0m || num3 > 0m)
+				decimal diferencaParaOPedido = Pedido.ValorTotal - ValorLiquido;
+				decimal valorAMaiorQueOPedido = ((diferencaParaOPedido > 0m) ? diferencaParaOPedido : 0m);
+				decimal valorAMenorQueOPedido = ((diferencaParaOPedido < 0m) ? (-diferencaParaOPedido) : 0m);
+				List<RecebimentoDeTituloBO> recebimentos = (IdsContasAReceber.Any() ? repositorio.RecebimentosDeTitulos.ListaRecebimentosDosTitulos(IdsContasAReceber) : new List<RecebimentoDeTituloBO>());
+				decimal acrescimosJaRecebidos = (recebimentos.Any() ? recebimentos.Sum(r => r.ValorDeOutrosAcrescimos) : 0m);
+				decimal descontosJaConcedidos = (recebimentos.Any() ? recebimentos.Sum(r => r.ValorDosDescontos) : 0m);
+				decimal acrescimosAReceber = valorAMaiorQueOPedido - acrescimosJaRecebidos;
+				decimal descontosAAplicar = valorAMenorQueOPedido - descontosJaConcedidos;
+				if (valorAMaiorQueOPedido > 0m || valorAMenorQueOPedido > 0m)
 				{
-					foreach (Duplicata duplicata2 in Duplicatas)
+					foreach (Duplicata duplicata in Duplicatas)
 					{
-						decimal num8 = duplicata2.ValorPrincipal / ValorTotalDasDuplicatas;
-						duplicata2.ValorDosAcrescimosAReceber = decimal.Round(num6 * num8, 2);
-						duplicata2.ValorDosDescontosAAplicar = decimal.Round(num7 * num8, 2);
+						decimal proporcao = duplicata.ValorPrincipal / ValorTotalDasDuplicatas;
+						duplicata.ValorDosAcrescimosAReceber = decimal.Round(acrescimosAReceber * proporcao, 2);
+						duplicata.ValorDosDescontosAAplicar = decimal.Round(descontosAAplicar * proporcao, 2);
 					}
-					decimal num9 = num6 - Duplicatas.Sum((Duplicata d) => d.ValorDosAcrescimosAReceber);
-					decimal num10 = num7 - Duplicatas.Sum((Duplicata d) => d.ValorDosDescontosAAplicar);
-					Duplicatas.Last().ValorDosAcrescimosAReceber += num9;
-					Duplicatas.Last().ValorDosDescontosAAplicar += num10;
+					decimal residuoDosAcrescimos = acrescimosAReceber - Duplicatas.Sum(d => d.ValorDosAcrescimosAReceber);
+					decimal residuoDosDescontos = descontosAAplicar - Duplicatas.Sum(d => d.ValorDosDescontosAAplicar);
+					Duplicatas.Last().ValorDosAcrescimosAReceber += residuoDosAcrescimos;
+					Duplicatas.Last().ValorDosDescontosAAplicar += residuoDosDescontos;
 				}
 			}
 		}
@@ -177,7 +177,7 @@ namespace Domain.Vendas
 		public void Valida()
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			string text = repositorio.ParametrosDeSistema.ValorDeParametro("VERTICAL");
+			string vertical = repositorio.ParametrosDeSistema.ValorDeParametro("VERTICAL");
 			if ((InscricaoEstadual == null || !InscricaoEstadual.IsNumeracaoAutomatica) && NumeroNotaFiscal.ToLong() == 0)
 			{
 				stringBuilder.AppendLine("Número de nota inválido!");
@@ -207,7 +207,7 @@ namespace Domain.Vendas
 				Item item = Itens[i];
 				try
 				{
-					item.Valida(text, this);
+					item.Valida(vertical, this);
 				}
 				catch (Exception ex)
 				{
@@ -222,13 +222,13 @@ namespace Domain.Vendas
 				{
 					duplicata.Valida();
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
 					stringBuilder.AppendLine(string.Format("Parcela {0} inválida:", j + 1));
-					stringBuilder.AppendLine(ex2.Message);
+					stringBuilder.AppendLine(ex.Message);
 				}
 			}
-			if (text == "Agrícola")
+			if (vertical == "Agrícola")
 			{
 				if (!IdAnoAgricola.HasValue)
 				{
@@ -251,7 +251,7 @@ namespace Domain.Vendas
 
 		public List<EventoBO> GeraSaidasDeEstoque(IEnumerable<FichaDeEstoqueBO> fichasDeEstoque)
 		{
-			int id = repositorio.Usuarios.ConsultaUsuarioDaSessao()?.Id ?? 0;
+			int idUsuario = repositorio.Usuarios.ConsultaUsuarioDaSessao()?.Id ?? 0;
 			foreach (Item item in ItensComIndicacaoDeLocalDeArmazenagem)
 			{
 				if (!item.IdItem.HasValue)
@@ -263,21 +263,21 @@ namespace Domain.Vendas
 					throw new Exception("Unidade de medida não informada para " + item.Especificacoes + "!");
 				}
 				int? idUnidadeBasicaDoItem = repositorio.UnidadesDeMedida.ConsultaUnidade(item.ItemDeEstoque.IdUnidade).IdUnidadeBasica;
-				List<int> list = (from u in repositorio.UnidadesDeMedida.ListaUnidades()
+				List<int> idsDeUnidadesCompativeis = (from u in repositorio.UnidadesDeMedida.ListaUnidades()
 					where u.Id == item.ItemDeEstoque.IdUnidade || u.IdUnidadeBasica == item.ItemDeEstoque.IdUnidade || (idUnidadeBasicaDoItem.HasValue && u.IdUnidadeBasica == idUnidadeBasicaDoItem) || u.Id == idUnidadeBasicaDoItem
 					select u.Id).ToList();
-				if (!list.Contains(item.IdUnidadeDeMedida.Value))
+				if (!idsDeUnidadesCompativeis.Contains(item.IdUnidadeDeMedida.Value))
 				{
 					throw new Exception("A unidade de medida " + item.UnidadeDeMedida.Abreviatura + " não é compatível com " + item.ItemDeEstoque.Unidade.Abreviatura + "!");
 				}
-				FichaDeEstoqueBO fichaDeEstoqueBO = fichasDeEstoque.FirstOrDefault((FichaDeEstoqueBO f) => f.IdItemDeEstoque == item.IdItem.Value && f.IdLocalDeArmazenagem == item.IdLocalDeArmazenagem.Value && f.IdLote == item.Lote?.Id);
-				if (fichaDeEstoqueBO == null)
+				FichaDeEstoqueBO fichaDeEstoque = fichasDeEstoque.FirstOrDefault(f => f.IdItemDeEstoque == item.IdItem.Value && f.IdLocalDeArmazenagem == item.IdLocalDeArmazenagem.Value && f.IdLote == item.Lote?.Id);
+				if (fichaDeEstoque == null)
 				{
 					throw new Exception(string.Format("Ficha de estoque do produto {0} não encontrada!", item.IdItem.Value));
 				}
-				decimal num = ((item.ItemDeEstoque.Unidade.Multiplo == 0m) ? 1m : item.ItemDeEstoque.Unidade.Multiplo);
-				decimal num2 = ((item.IdUnidadeDeMedida.GetValueOrDefault() == item.ItemDeEstoque.IdUnidade && item.IdUnidadeDeMedida.HasValue) ? 1m : (item.UnidadeDeMedida.Multiplo / num));
-				FichaDeEstoqueBO.Item item2 = new FichaDeEstoqueBO.Item
+				decimal multiploDaUnidadeDoItem = ((item.ItemDeEstoque.Unidade.Multiplo == 0m) ? 1m : item.ItemDeEstoque.Unidade.Multiplo);
+				decimal multiplo = item.IdUnidadeDeMedida == item.ItemDeEstoque.IdUnidade ? 1m : item.UnidadeDeMedida.Multiplo / multiploDaUnidadeDoItem;
+				FichaDeEstoqueBO.Item saida = new FichaDeEstoqueBO.Item
 				{
 					DataEHora = DateTime.Now,
 					DataReferencia = DataDeSaida.Date,
@@ -288,27 +288,27 @@ namespace Domain.Vendas
 					IdOrigem = Id,
 					IdUnidadeDeMedida = item.ItemDeEstoque.IdUnidade,
 					IdUnidadeDeVolume = item.IdUnidadeDeMedida.Value,
-					IdUsuario = id,
-					Multiplo = num2,
+					IdUsuario = idUsuario,
+					Multiplo = multiplo,
 					Natureza = "SAIDA",
 					NumeroDeVolumes = item.Quantidade,
 					NumeroDocumento = "NF " + NumeroNotaFiscal,
 					Origem = "Nota Fiscal de Saída",
-					QuantidadeMovimento = decimal.Round(item.Quantidade * num2, 2),
+					QuantidadeMovimento = decimal.Round(item.Quantidade * multiplo, 2),
 					Repositorio = repositorio
 				};
-				fichaDeEstoqueBO.Itens.Add(item2);
+				fichaDeEstoque.Itens.Add(saida);
 			}
 			StringBuilder stringBuilder = new StringBuilder();
-			List<EventoBO> list2 = new List<EventoBO>();
-			foreach (FichaDeEstoqueBO item3 in fichasDeEstoque)
+			List<EventoBO> eventos = new List<EventoBO>();
+			foreach (FichaDeEstoqueBO ficha in fichasDeEstoque)
 			{
 				try
 				{
-					List<EventoBO> collection = item3.Recalcula();
-					if (collection.Any())
+					List<EventoBO> eventosDaFicha = ficha.Recalcula();
+					if (eventosDaFicha.Any())
 					{
-						list2.AddRange(collection);
+						eventos.AddRange(eventosDaFicha);
 					}
 				}
 				catch (Exception ex)
@@ -320,54 +320,53 @@ namespace Domain.Vendas
 			{
 				throw new Exception(stringBuilder.ToString());
 			}
-			return list2;
+			return eventos;
 		}
 
 		public List<MovimentoDeEstoqueBO> GeraEntradasEmEstoque()
 		{
-			List<MovimentoDeEstoqueBO> list = new List<MovimentoDeEstoqueBO>();
-			foreach (Item item2 in ItensComIndicacaoDeLocalDeArmazenagem)
+			List<MovimentoDeEstoqueBO> entradas = new List<MovimentoDeEstoqueBO>();
+			foreach (Item item in ItensComIndicacaoDeLocalDeArmazenagem)
 			{
-				if (!item2.IdItem.HasValue)
+				if (!item.IdItem.HasValue)
 				{
-					throw new Exception("Item de estoque não informado para " + item2.Especificacoes + "!");
+					throw new Exception("Item de estoque não informado para " + item.Especificacoes + "!");
 				}
-				if (!item2.IdUnidadeDeMedida.HasValue)
+				if (!item.IdUnidadeDeMedida.HasValue)
 				{
-					throw new Exception("Unidade de medida não informada para " + item2.Especificacoes + "!");
+					throw new Exception("Unidade de medida não informada para " + item.Especificacoes + "!");
 				}
-				if (item2.UnidadeDeMedida.Id != item2.ItemDeEstoque.IdUnidade && (!item2.UnidadeDeMedida.IdUnidadeBasica.HasValue || item2.UnidadeDeMedida.IdUnidadeBasica.Value != item2.ItemDeEstoque.IdUnidade))
+				if (item.UnidadeDeMedida.Id != item.ItemDeEstoque.IdUnidade && (!item.UnidadeDeMedida.IdUnidadeBasica.HasValue || item.UnidadeDeMedida.IdUnidadeBasica.Value != item.ItemDeEstoque.IdUnidade))
 				{
-					throw new Exception("A unidade de medida " + item2.UnidadeDeMedida.Abreviatura + " não é compatível com " + item2.ItemDeEstoque.Unidade.Abreviatura + "!");
+					throw new Exception("A unidade de medida " + item.UnidadeDeMedida.Abreviatura + " não é compatível com " + item.ItemDeEstoque.Unidade.Abreviatura + "!");
 				}
-				decimal num;
-				num = (((item2.IdUnidadeDeMedida.GetValueOrDefault() == item2.ItemDeEstoque.IdUnidade && item2.IdUnidadeDeMedida.HasValue) ? 1m : item2.UnidadeDeMedida.Multiplo));
-				decimal num2 = decimal.Round(item2.Quantidade * num, 2);
-				MovimentoDeEstoqueBO item = new MovimentoDeEstoqueBO
+				decimal multiplo = item.IdUnidadeDeMedida == item.ItemDeEstoque.IdUnidade ? 1m : item.UnidadeDeMedida.Multiplo;
+				decimal quantidade = decimal.Round(item.Quantidade * multiplo, 2);
+				MovimentoDeEstoqueBO entrada = new MovimentoDeEstoqueBO
 				{
 					DataEHora = DateTime.Now,
 					DataReferencia = DataDeSaida.Date,
 					Historico = "NF " + NumeroNotaFiscal + "/" + SerieNotaFiscal.Trim() + " " + NaturezaDeOperacao.Descricao.Trim() + " DE " + Cliente.Nome.Trim(),
-					IdItem = item2.IdItem.Value,
-					IdLocal = item2.IdLocalDeArmazenagem.Value,
+					IdItem = item.IdItem.Value,
+					IdLocal = item.IdLocalDeArmazenagem.Value,
 					IdOrigem = Id,
-					IdUnidadeDeMedida = item2.ItemDeEstoque.IdUnidade,
-					IdUnidadeDeVolume = item2.IdUnidadeDeMedida.Value,
+					IdUnidadeDeMedida = item.ItemDeEstoque.IdUnidade,
+					IdUnidadeDeVolume = item.IdUnidadeDeMedida.Value,
 					IdUsuario = repositorio.Usuarios.ConsultaUsuarioDaSessao()?.Id ?? 0,
-					Multiplo = num,
+					Multiplo = multiplo,
 					Natureza = "ENTRADA",
-					NumeroDeVolumes = item2.Quantidade,
+					NumeroDeVolumes = item.Quantidade,
 					NumeroDocumento = "NF " + NumeroNotaFiscal,
-					IdLote = item2.Lote?.Id,
+					IdLote = item.Lote?.Id,
 					Origem = "Nota Fiscal de Saída",
-					Quantidade = num2,
-					Valor = item2.ValorLiquido,
-					CustoMedio = ((num2 == 0m) ? 0m : decimal.Round(item2.ValorLiquido / num2, 4)),
+					Quantidade = quantidade,
+					Valor = item.ValorLiquido,
+					CustoMedio = ((quantidade == 0m) ? 0m : decimal.Round(item.ValorLiquido / quantidade, 4)),
 					Repositorio = repositorio
 				};
-				list.Add(item);
+				entradas.Add(entrada);
 			}
-			return list;
+			return entradas;
 		}
 
 		public LancamentoContabilBO ContabilizaSaidasDeEstoque()
@@ -376,7 +375,7 @@ namespace Domain.Vendas
 			{
 				return null;
 			}
-			LancamentoContabilBO lancamentoContabilBO = new LancamentoContabilBO
+			LancamentoContabilBO lancamento = new LancamentoContabilBO
 			{
 				DataReferencia = DataDeSaida.Date,
 				Historico = "NF " + NumeroNotaFiscal + "/" + SerieNotaFiscal.Trim() + " " + NaturezaDeOperacao.Descricao.Trim() + " A " + Cliente.Nome.Trim(),
@@ -386,31 +385,31 @@ namespace Domain.Vendas
 				Origem = "Baixa de Estoque NF Saída",
 				Repositorio = repositorio
 			};
-			List<Item> list = Itens.Where((Item i) => i.MovimentoDeEstoque != null).ToList();
-			foreach (Item item2 in ItensComIndicacaoDeLocalDeArmazenagem)
+			List<Item> itensComMovimento = Itens.Where(i => i.MovimentoDeEstoque != null).ToList();
+			foreach (Item item in ItensComIndicacaoDeLocalDeArmazenagem)
 			{
-				NaturezaDeOperacaoBO.RegraDeContabilizacaoBO regraDeContabilizacaoBO = NaturezaDeOperacao.ObtemRegraDeContabilizacao(item2.ItemDeEstoque);
-				LancamentoContabilBO.Partida item = new LancamentoContabilBO.Partida
+				NaturezaDeOperacaoBO.RegraDeContabilizacaoBO regra = NaturezaDeOperacao.ObtemRegraDeContabilizacao(item.ItemDeEstoque);
+				LancamentoContabilBO.Partida debito = new LancamentoContabilBO.Partida
 				{
-					IdContaContabil = regraDeContabilizacaoBO?.IdContaDebitoMovEstoque ?? (item2.ItemDeEstoque.Cultura?.ContaCmv?.Id ?? ContaCmvGeral.Id),
-					IdUnidadeDeNegocios = item2.CodificacaoDoCredito?.IdUnidadeDeNegocio ?? item2.LocalDeArmazenagem.IdUnidadeDeNegocio,
-					ValorDebito = item2.MovimentoDeEstoque.Valor
+					IdContaContabil = regra?.IdContaDebitoMovEstoque ?? (item.ItemDeEstoque.Cultura?.ContaCmv?.Id ?? ContaCmvGeral.Id),
+					IdUnidadeDeNegocios = item.CodificacaoDoCredito?.IdUnidadeDeNegocio ?? item.LocalDeArmazenagem.IdUnidadeDeNegocio,
+					ValorDebito = item.MovimentoDeEstoque.Valor
 				};
-				lancamentoContabilBO.AdicionaPartida(item);
+				lancamento.AdicionaPartida(debito);
 			}
-			foreach (Item item3 in list)
+			foreach (Item item in itensComMovimento)
 			{
-				LancamentoContabilBO.Partida item4 = new LancamentoContabilBO.Partida
+				LancamentoContabilBO.Partida credito = new LancamentoContabilBO.Partida
 				{
-					IdContaContabil = item3.ItemDeEstoque.GrupoDeEstoque.IdContaContabil,
-					ValorCredito = item3.MovimentoDeEstoque.Valor
+					IdContaContabil = item.ItemDeEstoque.GrupoDeEstoque.IdContaContabil,
+					ValorCredito = item.MovimentoDeEstoque.Valor
 				};
-				lancamentoContabilBO.AdicionaPartida(item4);
+				lancamento.AdicionaPartida(credito);
 			}
-			lancamentoContabilBO.Valor = lancamentoContabilBO.Debitos.Sum((LancamentoContabilBO.Partida d) => d.ValorDebito.Value);
-			lancamentoContabilBO.ConsolidaPartidas();
-			lancamentoContabilBO.Valida();
-			return lancamentoContabilBO;
+			lancamento.Valor = lancamento.Debitos.Sum(d => d.ValorDebito.Value);
+			lancamento.ConsolidaPartidas();
+			lancamento.Valida();
+			return lancamento;
 		}
 	}
 }
