@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Net.Mail;
 using Constants.Enumeration;
 using DataTransfer.DTO;
 using Domain.Administracao;
@@ -121,7 +120,7 @@ namespace Domain.Compras
                 idEmpresa = value;
                 this.OnPropertyChanged(NomesDePropriedades.Empresa);
                 this.OnPropertyChanged(NomesDePropriedades.IdEmpresa);
-                this.empresa = (Domain.ContabilidadeGerencial.EmpresaBO)null;
+                this.empresa = null;
             }
         }
         public int IdFornecedor
@@ -134,7 +133,7 @@ namespace Domain.Compras
                 idFornecedor = value;
                 this.OnPropertyChanged(NomesDePropriedades.Fornecedor);
                 this.OnPropertyChanged(NomesDePropriedades.IdFornecedor);
-                this.fornecedor = (Domain.Financeiro.ClienteFornecedorBO)null;
+                this.fornecedor = null;
             }
         }
         public int? IdMapa
@@ -581,7 +580,7 @@ namespace Domain.Compras
                 this.OnPropertyChanged(NomesDePropriedades.DocumentoEmMoedaEstrangeira);
                 this.OnPropertyChanged(NomesDePropriedades.IdMoeda);
                 if (!this.IdMoedaOriginal.HasValue)
-                    this.IdMoedaOriginal = new int?(value);
+                    this.IdMoedaOriginal = value;
             }
         }
         public int? IdMoedaOriginal
@@ -671,7 +670,7 @@ namespace Domain.Compras
                 idEmpenho = value;
                 this.OnPropertyChanged(NomesDePropriedades.Empenho);
                 this.OnPropertyChanged(NomesDePropriedades.IdEmpenho);
-                this.empenho = (EmpenhoBO)null;
+                this.empenho = null;
             }
         }
         public int? IdAnoAgricola
@@ -753,7 +752,7 @@ namespace Domain.Compras
                 if (this.empenho != null)
                     return this.empenho;
                 if (!this.IdEmpenho.HasValue)
-                    return (EmpenhoBO)null;
+                    return null;
                 this.empenho = this.repositorio.Empenhos.ConsultaEmpenho(this.idEmpenho.Value);
                 this.empenho.Repositorio = this.repositorio;
                 return this.empenho;
@@ -766,9 +765,9 @@ namespace Domain.Compras
                 if (this.documentoEmMoedaEstrangeira != null)
                     return this.documentoEmMoedaEstrangeira;
                 if (this.IdMoeda == 1)
-                    return (DocumentoEmMoedaEstrangeiraBO)null;
+                    return null;
                 if (this.Id == 0)
-                    return (DocumentoEmMoedaEstrangeiraBO)null;
+                    return null;
                 this.documentoEmMoedaEstrangeira = this.repositorio.DocumentosEmMoedaEstrangeira.Consulta("Ordem de Compra", this.Id);
                 if (this.documentoEmMoedaEstrangeira != null)
                     this.documentoEmMoedaEstrangeira.Repositorio = this.repositorio;
@@ -781,19 +780,19 @@ namespace Domain.Compras
             {
                 if (this.requisicoes != null)
                     return this.requisicoes;
-                List<int> x = new List<int>();
-                foreach (ItemBO iten in this.Itens)
+                List<int> idsItensDeRequisicao = new List<int>();
+                foreach (ItemBO item in this.Itens)
                 {
-                    if (iten.Origens != null && iten.Origens.Any<OrigemDeItem>())
-                        x.AddRange(iten.Origens.Select<OrigemDeItem, int>((Func<OrigemDeItem, int>)(o => o.IdItemDeRequisicao)));
+                    if (item.Origens != null && item.Origens.Any())
+                        idsItensDeRequisicao.AddRange(item.Origens.Select(o => o.IdItemDeRequisicao));
                 }
 
-                if (!x.Any<int>())
+                if (!idsItensDeRequisicao.Any())
                 {
                     this.requisicoes = new List<RequisicaoDeCompraBO>();
                     return this.requisicoes;
                 }
-                this.requisicoes = this.repositorio.RequisicoesDeCompras.ListaRequisicoesContendo(x);
+                this.requisicoes = this.repositorio.RequisicoesDeCompras.ListaRequisicoesContendo(idsItensDeRequisicao);
                 this.repositorio.Associa(this.requisicoes);
                 return this.requisicoes;
             }
@@ -824,18 +823,18 @@ namespace Domain.Compras
         {
             get
             {
-                return this.repositorio.TransacoesRealizadas.ListaTransacoes("ORDENS DE COMPRAS", this.Id).Where<TransacaoRealizadaBO>((Func<TransacaoRealizadaBO, bool>)(t => t.Transacao == "APROVAÇÃO")).ToList<TransacaoRealizadaBO>();
+                return this.repositorio.TransacoesRealizadas.ListaTransacoes("ORDENS DE COMPRAS", this.Id).Where(t => t.Transacao == "APROVAÇÃO").ToList();
             }
         }
-        public bool IsAguardandoAprovacao => this.Situacao == 0;
-        public bool IsAprovada => this.Situacao == 1;
-        public bool IsCancelada => this.Situacao == 4;
-        public string DescricaoDaSituacao => DescriptionEnum.GetDescription((Enum)(SituacaoDeOrdemDeCompra)this.Situacao);
+        public bool IsAguardandoAprovacao => this.Situacao == (int)SituacaoDeOrdemDeCompra.AguardandoAprovacao;
+        public bool IsAprovada => this.Situacao == (int)SituacaoDeOrdemDeCompra.Aprovada;
+        public bool IsCancelada => this.Situacao == (int)SituacaoDeOrdemDeCompra.Cancelada;
+        public string DescricaoDaSituacao => DescriptionEnum.GetDescription((SituacaoDeOrdemDeCompra)this.Situacao);
         public List<int> IdsItens
         {
             get
             {
-                return this.Itens != null ? this.Itens.Where<ItemBO>((Func<ItemBO, bool>)(i => i.Id > 0)).Select<ItemBO, int>((Func<ItemBO, int>)(i => i.Id)).ToList<int>() : new List<int>();
+                return this.Itens != null ? this.Itens.Where(i => i.Id > 0).Select(i => i.Id).ToList() : new List<int>();
             }
         }
         public int TipoDeAprovacaoRequerida
@@ -844,21 +843,17 @@ namespace Domain.Compras
             {
                 if (this.tipoDeAprovacaoRequerida.HasValue)
                     return this.tipoDeAprovacaoRequerida.Value;
-                this.tipoDeAprovacaoRequerida = new int?(this.repositorio.ParametrosDeSistema.ValorDeParametroAsInt("ALCADA_APROVACAO_COMPRAS"));
-                int? nullable1 = this.tipoDeAprovacaoRequerida;
-                int num1 = 0;
-                if (nullable1.GetValueOrDefault() < num1 & nullable1.HasValue)
-                    this.tipoDeAprovacaoRequerida = new int?(0);
-                nullable1 = this.tipoDeAprovacaoRequerida;
-                int num2 = 2;
-                if (nullable1.GetValueOrDefault() > num2 & nullable1.HasValue)
-                    this.tipoDeAprovacaoRequerida = new int?(2);
+                this.tipoDeAprovacaoRequerida = this.repositorio.ParametrosDeSistema.ValorDeParametroAsInt("ALCADA_APROVACAO_COMPRAS");
+                if (this.tipoDeAprovacaoRequerida < 0)
+                    this.tipoDeAprovacaoRequerida = 0;
+                if (this.tipoDeAprovacaoRequerida > 2)
+                    this.tipoDeAprovacaoRequerida = 2;
                 return this.tipoDeAprovacaoRequerida.Value;
             }
         }
         public bool IsAprovacaoPorAlcada => this.TipoDeAprovacaoRequerida > 0;
         public bool IsRequerDuplaAlcada => this.TipoDeAprovacaoRequerida == 2;
-        public bool IsJaPossuiPrimeiraAprovacao => this.Aprovacoes.Any<TransacaoRealizadaBO>();
+        public bool IsJaPossuiPrimeiraAprovacao => this.Aprovacoes.Any();
 
         public void AdicionaItem(OrdemDeCompraBO.ItemBO item)
         {
@@ -876,8 +871,8 @@ namespace Domain.Compras
         }
         public void AdicionaItens(IEnumerable<OrdemDeCompraBO.ItemBO> itens)
         {
-            foreach (OrdemDeCompraBO.ItemBO iten in itens)
-                this.AdicionaItem(iten);
+            foreach (OrdemDeCompraBO.ItemBO item in itens)
+                this.AdicionaItem(item);
         }
         public void AdicionaParcelas(IEnumerable<OrdemDeCompraBO.Parcela> parcelas)
         {
@@ -886,12 +881,12 @@ namespace Domain.Compras
         }
         public void AdicionaOrigens(IEnumerable<OrdemDeCompraBO.OrigemDeItem> origens)
         {
-            var lookup = origens.ToLookup<OrigemDeItem, int>((Func<OrigemDeItem, int>)(o => o.IdItemDeOrdem));
-            foreach (OrdemDeCompraBO.ItemBO iten in this.Itens)
+            var origensPorItem = origens.ToLookup(o => o.IdItemDeOrdem);
+            foreach (OrdemDeCompraBO.ItemBO item in this.Itens)
             {
-                IEnumerable<OrdemDeCompraBO.OrigemDeItem> source = (IEnumerable<OrdemDeCompraBO.OrigemDeItem>)lookup[iten.Id];
-                if (source.Any<OrdemDeCompraBO.OrigemDeItem>())
-                    iten.AdicionaOrigens(source);
+                IEnumerable<OrdemDeCompraBO.OrigemDeItem> origensDoItem = origensPorItem[item.Id];
+                if (origensDoItem.Any())
+                    item.AdicionaOrigens(origensDoItem);
             }
         }
 
@@ -939,7 +934,7 @@ namespace Domain.Compras
             this.PrazoDeEntrega = ordemDTO.PrazoDeEntrega;
             this.QuantidadeDeItens = ordemDTO.Itens.Count;
             this.RoteiroDeEntrega = ordemDTO.Roteiro;
-            this.Situacao = ordemDTO.Aprovar ? 1 : (ordemDTO.IdOrdem == 0 ? 0 : this.Situacao);
+            this.Situacao = ordemDTO.Aprovar ? (int)SituacaoDeOrdemDeCompra.Aprovada : (ordemDTO.IdOrdem == 0 ? (int)SituacaoDeOrdemDeCompra.AguardandoAprovacao : this.Situacao);
             this.Tag1 = ordemDTO.Tag1;
 
             this.TipoDeOrdem = ordemDTO.TipoDeOrdem;
@@ -948,64 +943,64 @@ namespace Domain.Compras
             this.ValorAtualEmMoedaCorrente = ordemDTO.ValorAtualEmMoedaCorrente;
             this.ValorDaVariacaoCambial = ordemDTO.ValorDaVariacaoCambial;
             this.ValorLiquidoEmMoedaCorrente = ordemDTO.ValorLiquidoEmMoedaCorrente;
-            this.ValorBruto = ordemDTO.Itens.Sum<OrdemDeCompraDTO.Item>((Func<OrdemDeCompraDTO.Item, Decimal>)(i => i.ValorBruto));
+            this.ValorBruto = ordemDTO.Itens.Sum(i => i.ValorBruto);
             this.VariacaoPercentualPermitida = ordemDTO.VariacaoPercentualPermitida;
 
-            Dictionary<int, OrdemDeCompraBO.ItemBO> dictionary1 = this.Itens.ToDictionary<OrdemDeCompraBO.ItemBO, int>((Func<OrdemDeCompraBO.ItemBO, int>)(i => i.Id));
+            Dictionary<int, OrdemDeCompraBO.ItemBO> itensPorId = this.Itens.ToDictionary(i => i.Id);
             this.Itens.ForEach(i => this.PropertyChanged -= i.OrdemChanged);
             this.Itens.Clear();
-            foreach (DataTransfer.DTO.OrdemDeCompraDTO.Item iten1 in ordemDTO.Itens)
+            foreach (DataTransfer.DTO.OrdemDeCompraDTO.Item itemDTO in ordemDTO.Itens)
             {
-                OrdemDeCompraBO.ItemBO itemBo = dictionary1.ContainsKey(iten1.Id) ? dictionary1[iten1.Id] : new OrdemDeCompraBO.ItemBO();
-                itemBo.Aplicacao = iten1.Aplicacao;
-                itemBo.IdCultura = iten1.IdCultura;
-                itemBo.Desconto = iten1.Desconto;
-                itemBo.Destino = iten1.Destino;
-                itemBo.Especificacao = iten1.Especificacao;
-                itemBo.IdItemDeEstoque = iten1.IdItemDeEstoque;
-                itemBo.IdItemDeImobilizado = iten1.IdItemDeImobilizado;
-                itemBo.IdOperacaoAgricola = iten1.IdOperacaoAgricola;
-                itemBo.IdOrdem = iten1.IdOrdem;
-                itemBo.IdUnidadeDeMedida = iten1.IdUnidadeDeMedida;
-                itemBo.NomeDoItem = iten1.NomeDoItem;
-                itemBo.Observacoes = iten1.Observacoes;
-                itemBo.PrecoUnitario = iten1.PrecoUnitario.GetValueOrDefault();
-                itemBo.Prioridade = iten1.Prioridade;
-                itemBo.Quantidade = iten1.Quantidade;
-                itemBo.Referencia = iten1.Referencia;
-                itemBo.ReferenciaAlternativa = iten1.ReferenciaAlternativa;
-                itemBo.ValorBruto = iten1.ValorBruto;
-                itemBo.ValorDaCompra = iten1.ValorDaCompra;
-                itemBo.ValorNaoReembolsavel = iten1.ValorNaoReembolsavel;
-                itemBo.ValorRateioDesconto = iten1.ValorRateioDesconto;
-                itemBo.ValorUnitarioMedio = iten1.ValorUnitarioMedio;
-                itemBo.RemoveOrigens((IEnumerable<OrdemDeCompraBO.OrigemDeItem>)itemBo.Origens);
-                foreach (DataTransfer.DTO.OrdemDeCompraDTO.OrigemDeItem origin in iten1.Origens)
+                OrdemDeCompraBO.ItemBO item = itensPorId.ContainsKey(itemDTO.Id) ? itensPorId[itemDTO.Id] : new OrdemDeCompraBO.ItemBO();
+                item.Aplicacao = itemDTO.Aplicacao;
+                item.IdCultura = itemDTO.IdCultura;
+                item.Desconto = itemDTO.Desconto;
+                item.Destino = itemDTO.Destino;
+                item.Especificacao = itemDTO.Especificacao;
+                item.IdItemDeEstoque = itemDTO.IdItemDeEstoque;
+                item.IdItemDeImobilizado = itemDTO.IdItemDeImobilizado;
+                item.IdOperacaoAgricola = itemDTO.IdOperacaoAgricola;
+                item.IdOrdem = itemDTO.IdOrdem;
+                item.IdUnidadeDeMedida = itemDTO.IdUnidadeDeMedida;
+                item.NomeDoItem = itemDTO.NomeDoItem;
+                item.Observacoes = itemDTO.Observacoes;
+                item.PrecoUnitario = itemDTO.PrecoUnitario.GetValueOrDefault();
+                item.Prioridade = itemDTO.Prioridade;
+                item.Quantidade = itemDTO.Quantidade;
+                item.Referencia = itemDTO.Referencia;
+                item.ReferenciaAlternativa = itemDTO.ReferenciaAlternativa;
+                item.ValorBruto = itemDTO.ValorBruto;
+                item.ValorDaCompra = itemDTO.ValorDaCompra;
+                item.ValorNaoReembolsavel = itemDTO.ValorNaoReembolsavel;
+                item.ValorRateioDesconto = itemDTO.ValorRateioDesconto;
+                item.ValorUnitarioMedio = itemDTO.ValorUnitarioMedio;
+                item.RemoveOrigens(item.Origens);
+                foreach (DataTransfer.DTO.OrdemDeCompraDTO.OrigemDeItem origemDTO in itemDTO.Origens)
                 {
-                    OrdemDeCompraBO.OrigemDeItem origens = new OrdemDeCompraBO.OrigemDeItem()
+                    OrdemDeCompraBO.OrigemDeItem origem = new OrdemDeCompraBO.OrigemDeItem()
                     {
-                        Id = origin.Id,
-                        IdItemDeOrdem = origin.IdItemDeOrdem,
-                        IdItemDeRequisicao = origin.IdItemDeRequisicao,
-                        Quantidade = origin.Quantidade
+                        Id = origemDTO.Id,
+                        IdItemDeOrdem = origemDTO.IdItemDeOrdem,
+                        IdItemDeRequisicao = origemDTO.IdItemDeRequisicao,
+                        Quantidade = origemDTO.Quantidade
                     };
-                    itemBo.AdicionaOrigem(origens);
+                    item.AdicionaOrigem(origem);
                 }
-                this.AdicionaItem(itemBo);
+                this.AdicionaItem(item);
             }
 
-            Dictionary<int, OrdemDeCompraBO.Parcela> dictionary2 = this.Parcelas.ToDictionary<OrdemDeCompraBO.Parcela, int>((Func<OrdemDeCompraBO.Parcela, int>)(p => p.Id));
+            Dictionary<int, OrdemDeCompraBO.Parcela> parcelasPorId = this.Parcelas.ToDictionary(p => p.Id);
             this.Parcelas.ForEach(p => this.PropertyChanged -= p.OrdemChanged);
             this.Parcelas.Clear();
-            foreach (DataTransfer.DTO.OrdemDeCompraDTO.Parcela parcela1 in ordemDTO.Parcelas)
+            foreach (DataTransfer.DTO.OrdemDeCompraDTO.Parcela parcelaDTO in ordemDTO.Parcelas)
             {
-                OrdemDeCompraBO.Parcela parcela2 = dictionary2.ContainsKey(parcela1.IdParcela) ? dictionary2[parcela1.IdParcela] : new OrdemDeCompraBO.Parcela();
-                parcela2.DataVencimento = parcela1.DataVencimento;
-                parcela2.MesDeReferencia = parcela1.MesDeReferencia;
-                parcela2.IdOrdem = parcela1.IdOrdemDeCompra;
-                parcela2.Numero = parcela1.NumeroParcela;
-                parcela2.Valor = parcela1.Valor;
-                this.AdicionaParcela(parcela2);
+                OrdemDeCompraBO.Parcela parcela = parcelasPorId.ContainsKey(parcelaDTO.IdParcela) ? parcelasPorId[parcelaDTO.IdParcela] : new OrdemDeCompraBO.Parcela();
+                parcela.DataVencimento = parcelaDTO.DataVencimento;
+                parcela.MesDeReferencia = parcelaDTO.MesDeReferencia;
+                parcela.IdOrdem = parcelaDTO.IdOrdemDeCompra;
+                parcela.Numero = parcelaDTO.NumeroParcela;
+                parcela.Valor = parcelaDTO.Valor;
+                this.AdicionaParcela(parcela);
             }
             if (ordemDTO.DocumentoEmMoedaEstrangeira == null)
                 return;
@@ -1014,7 +1009,7 @@ namespace Domain.Compras
         }
         public void Atualiza(OrdemDeCompraIntegracaoRequestDTO ordemDTO)
         {
-            InscricaoEstadualBO inscricaoEstadual = ordemDTO.IdInscricaoEstadual.HasValue ? this.repositorio.InscricoesEstaduais.Consulta(ordemDTO.IdInscricaoEstadual.Value) : (InscricaoEstadualBO)null;
+            InscricaoEstadualBO inscricaoEstadual = ordemDTO.IdInscricaoEstadual.HasValue ? this.repositorio.InscricoesEstaduais.Consulta(ordemDTO.IdInscricaoEstadual.Value) : null;
             if (inscricaoEstadual != null)
                 inscricaoEstadual.Repositorio = inscricaoEstadual.Repositorio ?? this.repositorio;
             this.BairroDeEntrega = ordemDTO.EnderecoDeEntrega?.Bairro;
@@ -1054,67 +1049,66 @@ namespace Domain.Compras
             this.NumeroDoPedido = ordemDTO.NumeroDoPedido;
             this.Observacoes = ordemDTO.Observacoes;
             this.PrazoDeEntrega = ordemDTO.PrazoDeEntrega;
-            this.QuantidadeDeItens = ordemDTO.Itens?.Count<OrdemDeCompraIntegracaoRequestDTO.ItemDTO>() ?? 0;
+            this.QuantidadeDeItens = ordemDTO.Itens?.Count() ?? 0;
             this.Situacao = obtemSituacao();
             this.TipoDeOrdem = ordemDTO.TipoDeOrdem;
             this.Titulo = ordemDTO.Titulo;
             this.Total = ordemDTO.ValorLiquido;
-            this.ValorBruto = ordemDTO.Itens?.Sum<OrdemDeCompraIntegracaoRequestDTO.ItemDTO>((Func<OrdemDeCompraIntegracaoRequestDTO.ItemDTO, Decimal>)(i => i.ValorBruto)) ?? Decimal.Zero;
+            this.ValorBruto = ordemDTO.Itens?.Sum(i => i.ValorBruto) ?? Decimal.Zero;
 
 
             int obtemSituacao()
             {
                 if (ordemDTO.IdOrdem > 0)
                     return this.Situacao;
-                return ordemDTO.IsPreAprovada ? 1 : 0;
+                return (int)(ordemDTO.IsPreAprovada ? SituacaoDeOrdemDeCompra.Aprovada : SituacaoDeOrdemDeCompra.AguardandoAprovacao);
             }
             this.VariacaoPercentualPermitida = ordemDTO.VariacaoPercentualPermitida;
             this.Itens.ForEach(i => this.PropertyChanged -= i.OrdemChanged);
             this.Itens.Clear();
             if (ordemDTO.Itens != null)
             {
-                foreach (OrdemDeCompraIntegracaoRequestDTO.ItemDTO iten1 in ordemDTO.Itens)
+                foreach (OrdemDeCompraIntegracaoRequestDTO.ItemDTO itemDTO in ordemDTO.Itens)
                 {
-                    OrdemDeCompraBO.ItemBO itemBo = new OrdemDeCompraBO.ItemBO()
+                    OrdemDeCompraBO.ItemBO item = new OrdemDeCompraBO.ItemBO()
                     {
-                        Aplicacao = iten1.Aplicacao,
-                        Id = iten1.Id,
+                        Aplicacao = itemDTO.Aplicacao,
+                        Id = itemDTO.Id,
 
-                        IdCultura = iten1.IdCultura,
-                        Desconto = iten1.ValorDoDesconto,
-                        Destino = ordemDTO.TipoDeOrdem == "Compra" ? iten1.Destino : "Consumo",
-                        Especificacao = iten1.EspecificacoesAdicionais,
-                        IdItemDeEstoque = iten1.IdItemDeEstoque,
-                        IdItemDeImobilizado = iten1.IdItemDeImobilizado,
-                        IdOperacaoAgricola = iten1.IdOperacaoAgricola,
+                        IdCultura = itemDTO.IdCultura,
+                        Desconto = itemDTO.ValorDoDesconto,
+                        Destino = ordemDTO.TipoDeOrdem == "Compra" ? itemDTO.Destino : "Consumo",
+                        Especificacao = itemDTO.EspecificacoesAdicionais,
+                        IdItemDeEstoque = itemDTO.IdItemDeEstoque,
+                        IdItemDeImobilizado = itemDTO.IdItemDeImobilizado,
+                        IdOperacaoAgricola = itemDTO.IdOperacaoAgricola,
                         IdOrdem = ordemDTO.IdOrdem,
-                        IdUnidadeDeMedida = iten1.IdUnidadeDeMedida,
-                        NomeDoItem = iten1.NomeDoProduto,
-                        PrecoUnitario = iten1.PrecoUnitario.GetValueOrDefault(),
-                        Prioridade = iten1.Prioridade,
-                        Quantidade = iten1.Quantidade,
-                        Referencia = iten1.Referencia,
-                        ReferenciaAlternativa = iten1.ReferenciaAlternativa,
-                        ValorBruto = iten1.ValorBruto,
-                        ValorDaCompra = iten1.ValorLiquido,
-                        ValorRateioDesconto = iten1.ValorRateioDesconto,
-                        ValorUnitarioMedio = iten1.Quantidade == Decimal.Zero ? iten1.ValorLiquido : Decimal.Round(iten1.ValorLiquido / iten1.Quantidade, 4)
+                        IdUnidadeDeMedida = itemDTO.IdUnidadeDeMedida,
+                        NomeDoItem = itemDTO.NomeDoProduto,
+                        PrecoUnitario = itemDTO.PrecoUnitario.GetValueOrDefault(),
+                        Prioridade = itemDTO.Prioridade,
+                        Quantidade = itemDTO.Quantidade,
+                        Referencia = itemDTO.Referencia,
+                        ReferenciaAlternativa = itemDTO.ReferenciaAlternativa,
+                        ValorBruto = itemDTO.ValorBruto,
+                        ValorDaCompra = itemDTO.ValorLiquido,
+                        ValorRateioDesconto = itemDTO.ValorRateioDesconto,
+                        ValorUnitarioMedio = itemDTO.Quantidade == Decimal.Zero ? itemDTO.ValorLiquido : Decimal.Round(itemDTO.ValorLiquido / itemDTO.Quantidade, 4)
                     };
-                   OrdemDeCompraBO.ItemBO itemBo2 = itemBo;
-                    this.AdicionaItem(itemBo2);
-                    itemBo2.RemoveOrigens((IEnumerable<OrdemDeCompraBO.OrigemDeItem>)itemBo2.Origens);
-                    if (iten1.Origens != null)
+                    this.AdicionaItem(item);
+                    item.RemoveOrigens(item.Origens);
+                    if (itemDTO.Origens != null)
                     {
-                        foreach (OrdemDeCompraIntegracaoRequestDTO.OrigemDTO origin in iten1.Origens)
+                        foreach (OrdemDeCompraIntegracaoRequestDTO.OrigemDTO origemDTO in itemDTO.Origens)
                         {
-                            OrdemDeCompraBO.OrigemDeItem origens = new OrdemDeCompraBO.OrigemDeItem()
+                            OrdemDeCompraBO.OrigemDeItem origem = new OrdemDeCompraBO.OrigemDeItem()
                             {
-                                Id = origin.IdOrigem,
-                                IdItemDeOrdem = iten1.Id,
-                                IdItemDeRequisicao = origin.IdItemDeRequisicao,
-                                Quantidade = origin.Quantidade
+                                Id = origemDTO.IdOrigem,
+                                IdItemDeOrdem = itemDTO.Id,
+                                IdItemDeRequisicao = origemDTO.IdItemDeRequisicao,
+                                Quantidade = origemDTO.Quantidade
                             };
-                            itemBo2.AdicionaOrigem(origens);
+                            item.AdicionaOrigem(origem);
                         }
                     }
                 }
@@ -1123,52 +1117,46 @@ namespace Domain.Compras
             this.Parcelas.Clear();
             if (ordemDTO.Parcelas != null)
             {
-                foreach (OrdemDeCompraIntegracaoRequestDTO.ParcelaDTO parcela1 in ordemDTO.Parcelas)
+                foreach (OrdemDeCompraIntegracaoRequestDTO.ParcelaDTO parcelaDTO in ordemDTO.Parcelas)
                 {
-                    OrdemDeCompraBO.Parcela parcela2 = new OrdemDeCompraBO.Parcela();
-                    parcela2.DataVencimento = parcela1.DataVencimento.ToDateTime().Value;
-                    OrdemDeCompraBO.Parcela parcela3 = parcela2;
-                    DateTime? nullable;
-                    if (parcela1.MesDeReferencia != null)
-                        nullable = new DateTime?(new DateTime(parcela1.MesDeReferencia.Left(4).ToInt(), parcela1.MesDeReferencia.Right(2).ToInt(), 1));
+                    OrdemDeCompraBO.Parcela parcela = new OrdemDeCompraBO.Parcela();
+                    parcela.DataVencimento = parcelaDTO.DataVencimento.ToDateTime().Value;
+                    if (parcelaDTO.MesDeReferencia != null)
+                        parcela.MesDeReferencia = new DateTime(parcelaDTO.MesDeReferencia.Left(4).ToInt(), parcelaDTO.MesDeReferencia.Right(2).ToInt(), 1);
                     else
-                        nullable = new DateTime?();
-                    parcela3.MesDeReferencia = nullable;
-                    parcela2.IdOrdem = ordemDTO.IdOrdem;
-                    parcela2.Numero = parcela1.NumeroParcela;
-                    parcela2.Valor = parcela1.Valor;
-                    OrdemDeCompraBO.Parcela parcela = parcela2;
+                        parcela.MesDeReferencia = null;
+                    parcela.IdOrdem = ordemDTO.IdOrdem;
+                    parcela.Numero = parcelaDTO.NumeroParcela;
+                    parcela.Valor = parcelaDTO.Valor;
                     this.AdicionaParcela(parcela);
                 }
             }
             if (ordemDTO.Cambio == null)
             {
-                this.documentoEmMoedaEstrangeira = (DocumentoEmMoedaEstrangeiraBO)null;
+                this.documentoEmMoedaEstrangeira = null;
                 this.ValorAtualEmMoedaCorrente = ordemDTO.ValorLiquido;
                 this.ValorDaVariacaoCambial = Decimal.Zero;
                 this.ValorLiquidoEmMoedaCorrente = ordemDTO.ValorLiquido;
             }
             else
             {
-                ValorDeMoedaBO valorDeMoedaBo = this.repositorio.ValoresDeMoedas.ConsultaUltimoValor(ordemDTO.Cambio.IdMoeda);
-                if (valorDeMoedaBo == null)
+                ValorDeMoedaBO ultimoValorDaMoeda = this.repositorio.ValoresDeMoedas.ConsultaUltimoValor(ordemDTO.Cambio.IdMoeda);
+                if (ultimoValorDaMoeda == null)
                 {
-                    MoedaBO moedaBo = this.repositorio.Moedas.ConsultaMoeda(ordemDTO.Cambio.IdMoeda);
-                    throw new Exception("Não foi encontrada uma taxa de câmbio recente para " + moedaBo.Nome + "!");
+                    MoedaBO moeda = this.repositorio.Moedas.ConsultaMoeda(ordemDTO.Cambio.IdMoeda);
+                    throw new Exception("Não foi encontrada uma taxa de câmbio recente para " + moeda.Nome + "!");
                 }
-                OrdemDeCompraBO ordemDeCompraBo = this;
-                DocumentoEmMoedaEstrangeiraBO moedaEstrangeiraBo = new DocumentoEmMoedaEstrangeiraBO();
-                moedaEstrangeiraBo.IdMoeda = ordemDTO.Cambio.IdMoeda;
-                moedaEstrangeiraBo.TipoDeDocumento = "Ordem de Compra";
-                moedaEstrangeiraBo.IdDocumento = this.Id;
-                moedaEstrangeiraBo.DataDoCambioInicial = ordemDTO.Cambio.DataDeReferencia.ToDateTime().Value;
-                moedaEstrangeiraBo.TaxaDeCambioInicial = ordemDTO.Cambio.TaxaDeCambio;
-                moedaEstrangeiraBo.DataDoCambioFinal = valorDeMoedaBo.Data;
-                moedaEstrangeiraBo.TaxaDeCambioFinal = valorDeMoedaBo.ValorVenda;
-                moedaEstrangeiraBo.ValorPrincipal = ordemDTO.ValorLiquido;
-                int? situacaoDoCambioAtual = ordemDTO.SituacaoDoCambioAtual;
-                moedaEstrangeiraBo.IdSituacaoDoCambio = situacaoDoCambioAtual.HasValue ? situacaoDoCambioAtual.GetValueOrDefault() : SituacaoDeCambioVO.NaoSeAplica.Id;
-                ordemDeCompraBo.documentoEmMoedaEstrangeira = moedaEstrangeiraBo;
+                DocumentoEmMoedaEstrangeiraBO documento = new DocumentoEmMoedaEstrangeiraBO();
+                documento.IdMoeda = ordemDTO.Cambio.IdMoeda;
+                documento.TipoDeDocumento = "Ordem de Compra";
+                documento.IdDocumento = this.Id;
+                documento.DataDoCambioInicial = ordemDTO.Cambio.DataDeReferencia.ToDateTime().Value;
+                documento.TaxaDeCambioInicial = ordemDTO.Cambio.TaxaDeCambio;
+                documento.DataDoCambioFinal = ultimoValorDaMoeda.Data;
+                documento.TaxaDeCambioFinal = ultimoValorDaMoeda.ValorVenda;
+                documento.ValorPrincipal = ordemDTO.ValorLiquido;
+                documento.IdSituacaoDoCambio = ordemDTO.SituacaoDoCambioAtual ?? SituacaoDeCambioVO.NaoSeAplica.Id;
+                this.documentoEmMoedaEstrangeira = documento;
                 this.documentoEmMoedaEstrangeira.Calcula();
                 this.ValorAtualEmMoedaCorrente = this.documentoEmMoedaEstrangeira.ValorTotalAoCambioFinal;
                 this.ValorDaVariacaoCambial = this.documentoEmMoedaEstrangeira.ValorDaVariacaoCambialTotal;
@@ -1179,99 +1167,88 @@ namespace Domain.Compras
           Decimal percentagemDeDescontoPecas,
           Decimal percentagemDeDescontoServicos)
         {
-            int num1 = this.repositorio.ParametrosDeSistema.ValorDeParametroAsInt("DORNEVO_ID_ITEM_DE_ESTOQUE_PECAS");
-            int num2 = this.repositorio.ParametrosDeSistema.ValorDeParametroAsInt("DORNEVO_ID_ITEM_DE_ESTOQUE_SERVICOS");
-            foreach (OrdemDeCompraBO.ItemBO iten in this.Itens)
+            int idItemDePecas = this.repositorio.ParametrosDeSistema.ValorDeParametroAsInt("DORNEVO_ID_ITEM_DE_ESTOQUE_PECAS");
+            int idItemDeServicos = this.repositorio.ParametrosDeSistema.ValorDeParametroAsInt("DORNEVO_ID_ITEM_DE_ESTOQUE_SERVICOS");
+            foreach (OrdemDeCompraBO.ItemBO item in this.Itens)
             {
-                int? idItemDeEstoque = iten.IdItemDeEstoque;
-                int num3 = num1;
-                if (!(idItemDeEstoque.GetValueOrDefault() == num3 & idItemDeEstoque.HasValue))
-                {
-                    idItemDeEstoque = iten.IdItemDeEstoque;
-                    int num4 = num2;
-                    if (!(idItemDeEstoque.GetValueOrDefault() == num4 & idItemDeEstoque.HasValue))
-                        continue;
-                }
-                OrdemDeCompraBO.ItemBO itemBo = iten;
-                idItemDeEstoque = iten.IdItemDeEstoque;
-                int num5 = num1;
-                Decimal num6 = idItemDeEstoque.GetValueOrDefault() == num5 & idItemDeEstoque.HasValue ? Decimal.Round(iten.ValorBruto * percentagemDeDescontoPecas / 100M, 2) : Decimal.Round(iten.ValorBruto * percentagemDeDescontoServicos / 100M, 2);
-                itemBo.Desconto = num6;
-                iten.ValorDaCompra = iten.ValorBruto - iten.Desconto;
-                iten.ValorUnitarioMedio = iten.Quantidade == Decimal.Zero ? Decimal.Zero : Decimal.Round(iten.ValorDaCompra / iten.Quantidade, 2);
+                if (item.IdItemDeEstoque != idItemDePecas && item.IdItemDeEstoque != idItemDeServicos)
+                    continue;
+                item.Desconto = item.IdItemDeEstoque == idItemDePecas ? Decimal.Round(item.ValorBruto * percentagemDeDescontoPecas / 100M, 2) : Decimal.Round(item.ValorBruto * percentagemDeDescontoServicos / 100M, 2);
+                item.ValorDaCompra = item.ValorBruto - item.Desconto;
+                item.ValorUnitarioMedio = item.Quantidade == Decimal.Zero ? Decimal.Zero : Decimal.Round(item.ValorDaCompra / item.Quantidade, 2);
             }
-            this.ValorBruto = this.Itens.Sum<OrdemDeCompraBO.ItemBO>((Func<OrdemDeCompraBO.ItemBO, Decimal>)(i => i.ValorBruto));
-            this.Total = this.Itens.Sum<OrdemDeCompraBO.ItemBO>((Func<OrdemDeCompraBO.ItemBO, Decimal>)(i => i.ValorDaCompra));
+            this.ValorBruto = this.Itens.Sum(i => i.ValorBruto);
+            this.Total = this.Itens.Sum(i => i.ValorDaCompra);
             this.ValorAtualEmMoedaCorrente = this.Total;
             this.ValorLiquidoEmMoedaCorrente = this.Total;
-            Decimal num7 = this.Parcelas.Sum<OrdemDeCompraBO.Parcela>((Func<OrdemDeCompraBO.Parcela, Decimal>)(p => p.Valor));
-            Decimal num8 = this.Total - num7;
-            if (!this.Parcelas.Any<OrdemDeCompraBO.Parcela>())
+            Decimal valorDasParcelas = this.Parcelas.Sum(p => p.Valor);
+            Decimal diferenca = this.Total - valorDasParcelas;
+            if (!this.Parcelas.Any())
                 return;
-            this.Parcelas.First<OrdemDeCompraBO.Parcela>().Valor += num8;
+            this.Parcelas.First().Valor += diferenca;
         }
         public List<ParametrosParaEMail> GeraSolicitacoesDeAprovacao(IEnumerable<int> idsUsuarios)
         {
             if (this.repositorio.ParametrosDeSistema.ValorDeParametroAsBool("VERIFICAR_PARCELAS_VENCIDAS_ORDEM_DE_COMPRA"))
             {
-                List<OrdemDeCompraBO.Parcela> list = this.Parcelas.Where<OrdemDeCompraBO.Parcela>((Func<OrdemDeCompraBO.Parcela, bool>)(p => p.DataVencimento < DateTime.Today)).ToList<OrdemDeCompraBO.Parcela>();
-                if (list.Any<OrdemDeCompraBO.Parcela>())
-                    throw new Exception(string.Format("A ordem possui {0} parcela(s) vencida(s)!", (object)list.Count));
+                List<OrdemDeCompraBO.Parcela> parcelasVencidas = this.Parcelas.Where(p => p.DataVencimento < DateTime.Today).ToList();
+                if (parcelasVencidas.Any())
+                    throw new Exception(string.Format("A ordem possui {0} parcela(s) vencida(s)!", parcelasVencidas.Count));
             }
-            ModeloDeEmailBO consulta = this.repositorio.ModelosDeEmails.Consulta("Solicitacao de aprovacao de ordem de compra", this.IdEmpresa);
-            if (consulta == null)
+            ModeloDeEmailBO modelo = this.repositorio.ModelosDeEmails.Consulta("Solicitacao de aprovacao de ordem de compra", this.IdEmpresa);
+            if (modelo == null)
                 throw new Exception("Modelo de e-mail de solicitação não encontrado!");
-            consulta.Repositorio = this.repositorio;
-            string str = this.repositorio.ParametrosDeSistema.ValorDeParametro("URL_BASE");
-            if (string.IsNullOrEmpty(str))
+            modelo.Repositorio = this.repositorio;
+            string urlBase = this.repositorio.ParametrosDeSistema.ValorDeParametro("URL_BASE");
+            if (string.IsNullOrEmpty(urlBase))
                 throw new Exception("Url base não parametrizada!");
-            List<UsuarioBO> usuarioBoList = this.repositorio.Usuarios.ListaUsuarios(idsUsuarios);
-            if (usuarioBoList.Count != idsUsuarios.Count<int>())
+            List<UsuarioBO> usuarios = this.repositorio.Usuarios.ListaUsuarios(idsUsuarios);
+            if (usuarios.Count != idsUsuarios.Count())
                 throw new Exception("Usuário(s) de destino não encontrado(s)!");
-            List<ParametrosParaEMail> paramentrosParaEmails = new List<ParametrosParaEMail>();
-            foreach (UsuarioBO usuarioBo in usuarioBoList)
+            List<ParametrosParaEMail> parametrosParaEmails = new List<ParametrosParaEMail>();
+            foreach (UsuarioBO usuario in usuarios)
             {
                 ParametrosParaEMail parametrosParaEmail = new ParametrosParaEMail()
                 {
-                    Host = consulta.Conta.ServidorSMTP,
-                    Porta = consulta.Conta.Porta,
-                    NomeDoUsuario = consulta.Conta.Usuario,
-                    Senha = consulta.Conta.Senha,
-                    Token = consulta.Conta.Token,
-                    IsSslHabilitado = consulta.Conta.IsSslHabilitado,
-                    Remetente = consulta.Conta.Usuario,
-                    Destinatarios = new List<string>() { usuarioBo.Email },
-                    EmailsParaResposta = consulta.Conta.EmailParaResposta,
-                    Assunto = consulta.Assunto.Replace("[Número da OC]", this.Id.ToString()).Replace("[Número do Pedido]", this.NumeroDoPedido),
-                    Texto = "<body style='font-family: Calibri,Tahoma, Arial; font-size: 11pt'>" + consulta.Texto
+                    Host = modelo.Conta.ServidorSMTP,
+                    Porta = modelo.Conta.Porta,
+                    NomeDoUsuario = modelo.Conta.Usuario,
+                    Senha = modelo.Conta.Senha,
+                    Token = modelo.Conta.Token,
+                    IsSslHabilitado = modelo.Conta.IsSslHabilitado,
+                    Remetente = modelo.Conta.Usuario,
+                    Destinatarios = new List<string>() { usuario.Email },
+                    EmailsParaResposta = modelo.Conta.EmailParaResposta,
+                    Assunto = modelo.Assunto.Replace("[Número da OC]", this.Id.ToString()).Replace("[Número do Pedido]", this.NumeroDoPedido),
+                    Texto = "<body style='font-family: Calibri,Tahoma, Arial; font-size: 11pt'>" + modelo.Texto
                 };
                 parametrosParaEmail.Texto = parametrosParaEmail.Texto.Replace("\n", "<br/>");
                 parametrosParaEmail.Texto = parametrosParaEmail.Texto.Replace("[Número da OC]", this.Id.ToString());
                 parametrosParaEmail.Texto = parametrosParaEmail.Texto.Replace("[Número do Pedido]", this.NumeroDoPedido);
-                parametrosParaEmail.Texto = parametrosParaEmail.Texto.Replace("[Link]", string.Format("<a href={0}/Documentos/OrdensDeCompras/FormularioDeAprovacao/{1}/{2}/{3}>Ver detalhes da ordem</a>", (object)str, (object)repositorio.DatabaseName, (object) this.Uid, (object)usuarioBo.Id));
+                parametrosParaEmail.Texto = parametrosParaEmail.Texto.Replace("[Link]", string.Format("<a href={0}/Documentos/OrdensDeCompras/FormularioDeAprovacao/{1}/{2}/{3}>Ver detalhes da ordem</a>", urlBase, repositorio.DatabaseName, this.Uid, usuario.Id));
                 parametrosParaEmail.Texto += "</body>";
-                paramentrosParaEmails.Add(parametrosParaEmail);
+                parametrosParaEmails.Add(parametrosParaEmail);
             }
-            return paramentrosParaEmails;
+            return parametrosParaEmails;
         }
         public EventoBO Aprova(UsuarioBO usuario)
         {
             if (this.IsCancelada)
-                throw new Exception(string.Format("A ordem {0:#} está cancelada!", (object)this.Id));
+                throw new Exception(string.Format("A ordem {0:#} está cancelada!", this.Id));
             if (this.Id > 0 && this.IsAprovada)
-                throw new Exception(string.Format("A ordem {0:#} já foi aprovada!", (object)this.Id));
+                throw new Exception(string.Format("A ordem {0:#} já foi aprovada!", this.Id));
             if (this.repositorio.ParametrosDeSistema.ValorDeParametroAsBool("VERIFICAR_PARCELAS_VENCIDAS_ORDEM_DE_COMPRA"))
             {
-                List<OrdemDeCompraBO.Parcela> list = this.Parcelas.Where<OrdemDeCompraBO.Parcela>((Func<OrdemDeCompraBO.Parcela, bool>)(p => p.DataVencimento < DateTime.Today)).ToList<OrdemDeCompraBO.Parcela>();
-                if (list.Any<OrdemDeCompraBO.Parcela>())
-                    throw new Exception(string.Format("A ordem {0:#} possui {1} parcela(s) vencida(s)!", (object)this.Id, (object)list.Count));
+                List<OrdemDeCompraBO.Parcela> parcelasVencidas = this.Parcelas.Where(p => p.DataVencimento < DateTime.Today).ToList();
+                if (parcelasVencidas.Any())
+                    throw new Exception(string.Format("A ordem {0:#} possui {1} parcela(s) vencida(s)!", this.Id, parcelasVencidas.Count));
             }
             if (this.IsAprovacaoPorAlcada && usuario.ValorAlcadaCompras < this.ValorLiquidoEmMoedaCorrente)
                 throw new Exception("Alçada insuficiente!");
-            if (this.IsRequerDuplaAlcada && this.IsJaPossuiPrimeiraAprovacao && this.Aprovacoes.First<TransacaoRealizadaBO>().NomeDoUsuario == usuario.Nome)
+            if (this.IsRequerDuplaAlcada && this.IsJaPossuiPrimeiraAprovacao && this.Aprovacoes.First().NomeDoUsuario == usuario.Nome)
                 throw new Exception("Não é permitida dupla aprovação pelo mesmo usuário!");
             if (!this.IsAprovacaoPorAlcada || !this.IsRequerDuplaAlcada || this.IsJaPossuiPrimeiraAprovacao)
-                this.Situacao = 1;
+                this.Situacao = (int)SituacaoDeOrdemDeCompra.Aprovada;
             OrdemDeCompraAprovada compraAprovada = new OrdemDeCompraAprovada()
             {
                 IdOrdem = this.Id,
@@ -1281,7 +1258,7 @@ namespace Domain.Compras
             return new EventoBO()
             {
                 Classe = "OrdemDeCompraAprovada",
-                Dados = JsonConvert.SerializeObject((object)compraAprovada),
+                Dados = JsonConvert.SerializeObject(compraAprovada),
                 DataEHoraDaCriacao = DateTime.Now,
                 IdOrigem = this.Id,
                 IdUsuario = usuario.Id,
@@ -1293,36 +1270,36 @@ namespace Domain.Compras
         {
             try
             {
-                TransacaoRealizadaBO transacaoRealizadaBo = this.repositorio.TransacoesRealizadas.ListaTransacoes("ORDENS DE COMPRAS", this.Id).Where<TransacaoRealizadaBO>((Func<TransacaoRealizadaBO, bool>)(t => t.Transacao == "SOLICITAÇÃO DE APROVAÇÃO")).OrderByDescending<TransacaoRealizadaBO, int>((Func<TransacaoRealizadaBO, int>)(t => t.Id)).FirstOrDefault<TransacaoRealizadaBO>();
-                if (transacaoRealizadaBo == null)
+                TransacaoRealizadaBO solicitacao = this.repositorio.TransacoesRealizadas.ListaTransacoes("ORDENS DE COMPRAS", this.Id).Where(t => t.Transacao == "SOLICITAÇÃO DE APROVAÇÃO").OrderByDescending(t => t.Id).FirstOrDefault();
+                if (solicitacao == null)
                     return;
-                UsuarioBO usuarioBo = this.repositorio.Usuarios.Consulta(transacaoRealizadaBo.NomeDoUsuario);
-                if (usuarioBo == null || string.IsNullOrWhiteSpace(usuarioBo.Email))
+                UsuarioBO solicitante = this.repositorio.Usuarios.Consulta(solicitacao.NomeDoUsuario);
+                if (solicitante == null || string.IsNullOrWhiteSpace(solicitante.Email))
                     return;
-                ModeloDeEmailBO consulta = this.repositorio.ModelosDeEmails.Consulta("Solicitacao de aprovacao de ordem de compra", this.IdEmpresa);
-                if (consulta == null)
+                ModeloDeEmailBO modelo = this.repositorio.ModelosDeEmails.Consulta("Solicitacao de aprovacao de ordem de compra", this.IdEmpresa);
+                if (modelo == null)
                     return;
-                consulta.Repositorio = this.repositorio;
+                modelo.Repositorio = this.repositorio;
                 ParametrosParaEMail parametrosParaEmail = new ParametrosParaEMail()
                 {
-                    Host = consulta.Conta.ServidorSMTP,
-                    Porta = consulta.Conta.Porta,
-                    NomeDoUsuario = consulta.Conta.Usuario,
-                    Senha = consulta.Conta.Senha,
-                    Token = consulta.Conta.Token,
-                    IsSslHabilitado = consulta.Conta.IsSslHabilitado,
-                    Remetente = consulta.Conta.Usuario,
-                    Destinatarios = new List<string>() { usuarioBo.Email },
-                    EmailsParaResposta = consulta.Conta.EmailParaResposta,
-                    Assunto = string.Format("Ordem de compra {0} aprovada", (object)this.Id),
+                    Host = modelo.Conta.ServidorSMTP,
+                    Porta = modelo.Conta.Porta,
+                    NomeDoUsuario = modelo.Conta.Usuario,
+                    Senha = modelo.Conta.Senha,
+                    Token = modelo.Conta.Token,
+                    IsSslHabilitado = modelo.Conta.IsSslHabilitado,
+                    Remetente = modelo.Conta.Usuario,
+                    Destinatarios = new List<string>() { solicitante.Email },
+                    EmailsParaResposta = modelo.Conta.EmailParaResposta,
+                    Assunto = string.Format("Ordem de compra {0} aprovada", this.Id),
                     Texto = "<body style='font-family: Calibri,Tahoma, Arial; font-size: 11pt'><br/><br/>"
                 };
-                parametrosParaEmail.Texto += string.Format("Ordem: {0}<br/>", (object)this.Id);
+                parametrosParaEmail.Texto += string.Format("Ordem: {0}<br/>", this.Id);
                 parametrosParaEmail.Texto = parametrosParaEmail.Texto + "Pedido: " + this.NumeroDoPedido + "<br/>";
                 parametrosParaEmail.Texto = parametrosParaEmail.Texto + "Fornecedor: " + this.Fornecedor.Nome + "<br/>";
                 parametrosParaEmail.Texto = parametrosParaEmail.Texto + "Aprovador: " + nomeDoAprovador + "<br/>";
                 parametrosParaEmail.Texto += "</body>";
-                new EmailSender().Send(parametrosParaEmail, (List<Attachment>)null);
+                new EmailSender().Send(parametrosParaEmail, null);
             }
             catch
             {
@@ -1338,9 +1315,9 @@ namespace Domain.Compras
                 if (this.repositorio.PermissoesPorFuncionalidade.ConsultaPermissao(usuarioDaSessao.IdPerfil, 145) == null)
                     throw new Exception("Sem permissão para cancelar ordens já aprovadas!");
             }
-            foreach (OrdemDeCompraBO.ItemBO iten in this.Itens)
-                iten.RemoveOrigens((IEnumerable<OrdemDeCompraBO.OrigemDeItem>)iten.Origens);
-            this.Situacao = 4;
+            foreach (OrdemDeCompraBO.ItemBO item in this.Itens)
+                item.RemoveOrigens(item.Origens);
+            this.Situacao = (int)SituacaoDeOrdemDeCompra.Cancelada;
         }
         public void ValidaEmpenho()
         {
@@ -1356,7 +1333,7 @@ namespace Domain.Compras
         }
         public bool ContemItem(int idItemDeOrdem)
         {
-            return this.Itens.Select<OrdemDeCompraBO.ItemBO, int>((Func<OrdemDeCompraBO.ItemBO, int>)(i => i.Id)).Contains<int>(idItemDeOrdem);
+            return this.Itens.Select(i => i.Id).Contains(idItemDeOrdem);
         }
 
         public class ItemBO : BasicBO
@@ -1496,7 +1473,7 @@ namespace Domain.Compras
                     idUnidadeDeMedida = value;
                     this.OnPropertyChanged(NomesDePropriedades.UnidadeDeMedida);
                     this.OnPropertyChanged(NomesDePropriedades.IdUnidadeDeMedida);
-                    this.unidadeDeMedida = (UnidadeDeMedidaBO)null;
+                    this.unidadeDeMedida = null;
                 }
             }
             public string Prioridade
@@ -1653,8 +1630,8 @@ namespace Domain.Compras
             }
             public void AdicionaOrigens(IEnumerable<OrdemDeCompraBO.OrigemDeItem> origens)
             {
-                foreach (OrdemDeCompraBO.OrigemDeItem origen in origens)
-                    this.AdicionaOrigem(origen);
+                foreach (OrdemDeCompraBO.OrigemDeItem origem in origens)
+                    this.AdicionaOrigem(origem);
             }
             public void OrdemChanged(object sender, PropertyChangedEventArgs e)
             {
@@ -1665,7 +1642,7 @@ namespace Domain.Compras
                 }
                 else
                 {
-                    if (!(propertyName == "Repositorio"))
+                    if (propertyName != "Repositorio")
                         return;
                     this.repositorio = (sender as OrdemDeCompraBO).Repositorio;
                 }
@@ -1683,8 +1660,8 @@ namespace Domain.Compras
             }
             public void RemoveOrigens(IEnumerable<OrdemDeCompraBO.OrigemDeItem> origens)
             {
-                foreach (OrdemDeCompraBO.OrigemDeItem origen in origens.ToList<OrdemDeCompraBO.OrigemDeItem>())
-                    this.RemoveOrigem(origen);
+                foreach (OrdemDeCompraBO.OrigemDeItem origem in origens.ToList())
+                    this.RemoveOrigem(origem);
             }
 
             public void ValidaQuantidadeEntregue()
@@ -1692,7 +1669,7 @@ namespace Domain.Compras
                 if (this.repositorio.EntregasDeCompras.ListaTotaisEntreguesPorItemDeOrdem(new List<int>()
                                     {
                                         this.Id
-                                    }).Any<DataTransfer.DTO.TotalEntreguePorItemDeOrdemDeCompraDTO>((Func<DataTransfer.DTO.TotalEntreguePorItemDeOrdemDeCompraDTO, bool>)(e => e.QuantidadeEntregue > e.QuantidadePedida)))
+                                    }).Any(e => e.QuantidadeEntregue > e.QuantidadePedida))
                     throw new Exception("Quantidade(s) acima da ordem de compra!");
             }
         }
@@ -1745,7 +1722,7 @@ namespace Domain.Compras
                 {
                     if (Nullable.Equals(mesDeReferencia, value))
                         return;
-                    this.mesDeReferencia = value.HasValue ? new DateTime?(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)) : new DateTime?();
+                    this.mesDeReferencia = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
                     this.OnPropertyChanged(NomesDePropriedades.MesDeReferencia);
                 }
             }
@@ -1769,7 +1746,7 @@ namespace Domain.Compras
                 }
                 else
                 {
-                    if (!(propertyName == "Repositorio"))
+                    if (propertyName != "Repositorio")
                         return;
                     this.repositorio = (sender as OrdemDeCompraBO).Repositorio;
                 }
@@ -1824,7 +1801,7 @@ namespace Domain.Compras
                 }
                 else
                 {
-                    if (!(propertyName == "Repositorio"))
+                    if (propertyName != "Repositorio")
                         return;
                     this.repositorio = (sender as OrdemDeCompraBO.ItemBO).Repositorio;
                 }
