@@ -77,8 +77,8 @@ namespace Domain.Financeiro
                     remessa.LoteDeDepositosProprioBanco = criaLoteDeDepositosEmContaCorrente(++codigoDoLote, FormaDePagamentoRemessaBancariaVO.CreditoEmContaCorrenteProprioBanco.Codigo, autorizacao.DataDeReferencia, contaCorrente, autorizacao.DepositosEmContaCorrenteDoProprioBanco);
                 if (autorizacao.DepositosEmContaCorrenteDeOutrosBancos.Any())
                 {
-                    var formaDePagamentoDeTcOuTED = banco == Constants.Constants.Bancos.Santander ? FormaDePagamentoRemessaBancariaVO.DocC.Codigo : FormaDePagamentoRemessaBancariaVO.TedOutroTitular.Codigo;
-                    remessa.LoteDeTed = criaLoteDeDepositosEmContaCorrente(++codigoDoLote, formaDePagamentoDeTcOuTED, autorizacao.DataDeReferencia, contaCorrente, autorizacao.DepositosEmContaCorrenteDeOutrosBancos);
+                    var formaDePagamentoDeDocOuTed = banco == Constants.Constants.Bancos.Santander ? FormaDePagamentoRemessaBancariaVO.DocC.Codigo : FormaDePagamentoRemessaBancariaVO.TedOutroTitular.Codigo;
+                    remessa.LoteDeTed = criaLoteDeDepositosEmContaCorrente(++codigoDoLote, formaDePagamentoDeDocOuTed, autorizacao.DataDeReferencia, contaCorrente, autorizacao.DepositosEmContaCorrenteDeOutrosBancos);
                 }
             }
 
@@ -197,7 +197,7 @@ namespace Domain.Financeiro
                         Segmento = "A",
                         TipoDeMovimento = 0,
                         CodigoDaInstrucao = 0,
-                        CodigoDaCamaraCentralizadora = formaDePagamento == 1 ? 0 : 18,
+                        CodigoDaCamaraCentralizadora = formaDePagamento == FormaDePagamentoRemessaBancariaVO.CreditoEmContaCorrenteProprioBanco.Codigo ? 0 : 18,
                         CodigoDoBancoFavorecido = contaCorrenteDoFavorecido.Banco.Codigo.ToInt(),
                         CodigoDaAgenciaFavorecida = contaCorrenteDoFavorecido.CodigoAgenciaSemDigitoVerificador,
                         DigitoVerificadorDaAgenciaFavorecida = contaCorrenteDoFavorecido.DigitoVerificadorDaAgencia,

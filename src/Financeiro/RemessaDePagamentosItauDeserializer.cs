@@ -174,21 +174,21 @@ namespace Domain.Financeiro
 
         private List<RemessaDePagamentosDTO.LoteDeTransferenciasPix> deserializaLotesDeTransferenciasPix()
         {
-            var transferencias = new List<RemessaDePagamentosDTO.LoteDeTransferenciasPix>();
+            var lotesDeTransferencias = new List<RemessaDePagamentosDTO.LoteDeTransferenciasPix>();
 
             foreach (var lote in this.arquivo.Lotes.Where(l => l.FormaDePagamento == FormaDePagamentoRemessaBancariaVO.PixTransferencia.Codigo).ToList())
             {
-                var loteDeDepositos = new RemessaDePagamentosDTO.LoteDeTransferenciasPix
+                var loteDeTransferencias = new RemessaDePagamentosDTO.LoteDeTransferenciasPix
                 {
                     Cabecalho = deserializaCabecalho(lote),
                     Transferencias = deserializaTransferencias(lote),
                     Rodape = deserializaRodape(lote),
                 };
 
-                transferencias.Add(loteDeDepositos);
+                lotesDeTransferencias.Add(loteDeTransferencias);
             }
 
-            return transferencias;
+            return lotesDeTransferencias;
 
             RemessaDePagamentosDTO.LoteDeTransferenciasPix.CabecalhoDeLote deserializaCabecalho(ArquivoDePagamentosSerializadoDTO.Lote lote)
             {

@@ -168,14 +168,14 @@ namespace Domain.Financeiro
 
             foreach (var lote in arquivo.Lotes.Where(l => l.FormaDePagamento == FormaDePagamentoRemessaBancariaVO.PixTransferencia.Codigo).ToList())
             {
-                var lt = new RemessaDePagamentosDTO.LoteDeTransferenciasPix
+                var loteDeTransferencias = new RemessaDePagamentosDTO.LoteDeTransferenciasPix
                 {
                     Cabecalho = deserializaCabecalho(lote),
                     Transferencias = deserializaTransferencias(lote),
                     Rodape = deserializaRodape(lote),
                 };
 
-                lotesDeTransferencias.Add(lt);
+                lotesDeTransferencias.Add(loteDeTransferencias);
             }
 
             RemessaDePagamentosDTO.LoteDeTransferenciasPix.CabecalhoDeLote deserializaCabecalho(ArquivoDePagamentosSerializadoDTO.Lote lote)
@@ -214,16 +214,16 @@ namespace Domain.Financeiro
                 {
                     var transferencias = new List<RemessaDePagamentosDTO.LoteDeTransferenciasPix.TransferenciaPix>();
 
-                    RemessaDePagamentosDTO.LoteDeTransferenciasPix.TransferenciaPix t = null;
-                    var segmentoA = "A";
+                    RemessaDePagamentosDTO.LoteDeTransferenciasPix.TransferenciaPix transferencia = null;
+                    var detalheEsperado = "A";
 
                     foreach (var linha in lote.Detalhes)
                     {
-                        if (segmentoA == "A")
+                        if (detalheEsperado == "A")
                         {
-                            segmentoA = "B";
+                            detalheEsperado = "B";
 
-                            t = new RemessaDePagamentosDTO.LoteDeTransferenciasPix.TransferenciaPix
+                            transferencia = new RemessaDePagamentosDTO.LoteDeTransferenciasPix.TransferenciaPix
                             {
                                 SegmentoA = new RemessaDePagamentosDTO.LoteDeTransferenciasPix.TransferenciaPixSegmentoA
                                 {
@@ -251,9 +251,9 @@ namespace Domain.Financeiro
                         }
                         else
                         {
-                            segmentoA = "A";
+                            detalheEsperado = "A";
 
-                            t.SegmentoB = new RemessaDePagamentosDTO.LoteDeTransferenciasPix.TransferenciaPixSegmentoB
+                            transferencia.SegmentoB = new RemessaDePagamentosDTO.LoteDeTransferenciasPix.TransferenciaPixSegmentoB
                             {
                                 CodigoDoBanco = linha.Substring(0, 3).ToInt(),
                                 CodigoDoLote = linha.Substring(3, 4).ToInt(),
@@ -266,7 +266,7 @@ namespace Domain.Financeiro
                                 ChavePix = linha.Substring(127, 100),
                             };
 
-                            transferencias.Add(t);
+                            transferencias.Add(transferencia);
                         }
                     }
 
@@ -307,14 +307,14 @@ namespace Domain.Financeiro
 
             foreach (var lote in arquivo.Lotes.Where(l => l.FormaDePagamento == FormaDePagamentoRemessaBancariaVO.TitulosProprioBanco.Codigo || l.FormaDePagamento == FormaDePagamentoRemessaBancariaVO.TitulosOutrosBancos.Codigo).ToList())
             {
-                var lt = new RemessaDePagamentosDTO.LoteDeTitulos
+                var loteDeTitulos = new RemessaDePagamentosDTO.LoteDeTitulos
                 {
                     Cabecalho = desserializaCabecalho(lote),
                     TitulosEmCobranca = desserializaTitulos(lote),
                     Rodape = desserializaRodape(lote),
                 };
 
-                lotesDeTitulos.Add(lt);
+                lotesDeTitulos.Add(loteDeTitulos);
             }
 
             RemessaDePagamentosDTO.LoteDeTitulos.CabecalhoDeLote desserializaCabecalho(ArquivoDePagamentosSerializadoDTO.Lote lote)
@@ -351,11 +351,11 @@ namespace Domain.Financeiro
             {
                 try
                 {
-                    var depositos = new List<RemessaDePagamentosDTO.LoteDeTitulos.TituloEmCobranca>();
+                    var titulos = new List<RemessaDePagamentosDTO.LoteDeTitulos.TituloEmCobranca>();
 
                     foreach (var linhaRepresentandoTitulo in lote.Detalhes)
                     {
-                        var deposito = new RemessaDePagamentosDTO.LoteDeTitulos.TituloEmCobranca
+                        var titulo = new RemessaDePagamentosDTO.LoteDeTitulos.TituloEmCobranca
                         {
                             CodigoDoBanco = linhaRepresentandoTitulo.Substring(0, 3).ToInt(),
                             CodigoDoLote = linhaRepresentandoTitulo.Substring(3, 4).ToInt(),
@@ -376,10 +376,10 @@ namespace Domain.Financeiro
                             Ocorrencias = linhaRepresentandoTitulo.Substring(230, 10)
                         };
 
-                        depositos.Add(deposito);
+                        titulos.Add(titulo);
                     }
 
-                    return depositos;
+                    return titulos;
                 }
                 catch (Exception e)
                 {
