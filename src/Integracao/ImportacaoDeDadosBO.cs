@@ -233,7 +233,7 @@ namespace Domain.Integracao
             var sequencia = 0;
             var opcoes = new string[] { "0", "1" };
             var municipios = repositorio.Municipios.ListaMunicipios().Where(m => !string.IsNullOrWhiteSpace(m.CodigoIBGE)).ToLookup(m => m.CodigoIBGE);
-            var clienteFornecedores = repositorio.ClientesFornecedores.ListaClientesFornecedores().ToLookup(c => new { Param0 = c.CodigoIsoDoPais, Param1 = c.CnpjCpf });
+            var clienteFornecedores = repositorio.ClientesFornecedores.ListaClientesFornecedores().ToLookup(c => new { Pais = c.CodigoIsoDoPais, CnpjCpf = c.CnpjCpf });
             foreach (var item in Itens)
             {
                 var clienteFornecedor = item.ClienteFornecedor;
@@ -531,7 +531,7 @@ namespace Domain.Integracao
                 {
                     var cnpjCpf = juridica.Value ? clienteFornecedor.Cnpj : clienteFornecedor.Cpf;
                     var pais = clienteFornecedor.Pais;
-                    var key = new { Param0 = pais, Param1 = cnpjCpf };
+                    var key = new { Pais = pais, CnpjCpf = cnpjCpf };
                     switch (clienteFornecedor.Operacao)
                     {
                         case Constants.Constants.OperacoesInclusaoAlteracaoExclusao.INCLUSAO:
@@ -563,7 +563,7 @@ namespace Domain.Integracao
             var dataMaximaVencimento = DateTime.Today.AddYears(+20);
             var empresas = repositorio.Empresas.ListaEmpresasPermitidas().ToDictionary(e => e.Id);
             var moedas = repositorio.Moedas.ListaMoedas().ToDictionary(m => m.Id);
-            var clienteFornecedores = repositorio.ClientesFornecedores.ListaClientesFornecedores().ToLookup(c => new { Param0 = c.CodigoIsoDoPais, Param1 = c.CnpjCpf });
+            var clienteFornecedores = repositorio.ClientesFornecedores.ListaClientesFornecedores().ToLookup(c => new { Pais = c.CodigoIsoDoPais, CnpjCpf = c.CnpjCpf });
             var sumarioValorPrincipal = default(decimal);
             var sumarioValorTotal = default(decimal);
             var sumarioValorDosJurosProvisionados = default(decimal);
@@ -680,7 +680,7 @@ namespace Domain.Integracao
                 {
                     if (idCnpjIsValido && cnpjIsValido)
                     {
-                        var key = new { Param0 = contaAPagar.Pais, Param1 = contaAPagar.Cnpj };
+                        var key = new { Pais = contaAPagar.Pais, CnpjCpf = contaAPagar.Cnpj };
                         if (!clienteFornecedores.Contains(key))
                         {
                             AdicionaErro(new Erro(++sequencia, item.Sequencia, $"Cnpj {contaAPagar.Pais} - {contaAPagar.Cnpj.FormataCnpjCpf()} não cadastrado."));
@@ -692,7 +692,7 @@ namespace Domain.Integracao
                     }
                     else if (idCpfIsValido && cpfIsValido)
                     {
-                        var key = new { Param0 = contaAPagar.Pais, Param1 = contaAPagar.Cpf };
+                        var key = new { Pais = contaAPagar.Pais, CnpjCpf = contaAPagar.Cpf };
                         if (!clienteFornecedores.Contains(key))
                         {
                             AdicionaErro(new Erro(++sequencia, item.Sequencia, $"Cnpj {contaAPagar.Pais} - {contaAPagar.Cpf.FormataCnpjCpf()} não cadastrado."));
@@ -963,7 +963,7 @@ namespace Domain.Integracao
             var dataMaximaVencimento = DateTime.Today.AddYears(+20);
             var empresas = repositorio.Empresas.ListaEmpresasPermitidas().ToDictionary(e => e.Id);
             var moedas = repositorio.Moedas.ListaMoedas().ToDictionary(m => m.Id);
-            var clienteFornecedores = repositorio.ClientesFornecedores.ListaClientesFornecedores().ToLookup(c => new { Param0 = c.CodigoIsoDoPais, Param1 = c.CnpjCpf });
+            var clienteFornecedores = repositorio.ClientesFornecedores.ListaClientesFornecedores().ToLookup(c => new { Pais = c.CodigoIsoDoPais, CnpjCpf = c.CnpjCpf });
             var sumarioValorPrincipal = default(decimal);
             var sumarioValorDosJurosAReceber = default(decimal);
             var sumarioValorDaMultaAReceber = default(decimal);
@@ -1083,7 +1083,7 @@ namespace Domain.Integracao
                 {
                     if (idCnpjIsValido && cnpjIsValido)
                     {
-                        var key = new { Param0 = contaAReceber.Pais, Param1 = contaAReceber.Cnpj };
+                        var key = new { Pais = contaAReceber.Pais, CnpjCpf = contaAReceber.Cnpj };
                         if (!clienteFornecedores.Contains(key))
                         {
                             AdicionaErro(new Erro(++sequencia, item.Sequencia, $"Cnpj {contaAReceber.Pais} - {contaAReceber.Cnpj.FormataCnpjCpf()} não cadastrado."));
@@ -1095,7 +1095,7 @@ namespace Domain.Integracao
                     }
                     else if (idCpfIsValido && cpfIsValido)
                     {
-                        var key = new { Param0 = contaAReceber.Pais, Param1 = contaAReceber.Cpf };
+                        var key = new { Pais = contaAReceber.Pais, CnpjCpf = contaAReceber.Cpf };
                         if (!clienteFornecedores.Contains(key))
                         {
                             AdicionaErro(new Erro(++sequencia, item.Sequencia, $"Cnpj {contaAReceber.Pais} - {contaAReceber.Cpf.FormataCnpjCpf()} não cadastrado."));
