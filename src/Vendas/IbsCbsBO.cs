@@ -85,9 +85,9 @@ namespace Domain.Vendas
         private decimal? valorTotalCbsMonofasicaItem;
         private decimal? valorIbsTransferido;
         private decimal? valorCbsTransferido;
-        private string compentenciaApuracao;
-        private string tipo;
-        private decimal? valor;
+        private string competApurCredPresIbsZfm;
+        private string tipoCredPresIbsZfm;
+        private decimal? valorCredPresIbsZfm;
         private decimal? aliquotaRegularIbsUf;
         private decimal? valorRegularIbsUf;
         private decimal? aliquotaRegularIbsMunicipio;
@@ -1043,11 +1043,11 @@ namespace Domain.Vendas
         /// </summary>
         public string CompetApurCredPresIbsZfm
         {
-            get => compentenciaApuracao;
+            get => competApurCredPresIbsZfm;
             set
             {
-                if (string.Equals(compentenciaApuracao, value, StringComparison.Ordinal)) return;
-                compentenciaApuracao = value;
+                if (string.Equals(competApurCredPresIbsZfm, value, StringComparison.Ordinal)) return;
+                competApurCredPresIbsZfm = value;
                 ManageDirty(CamposIbsCbs.CompetApurCredPresIbsZfm);
             }
         }
@@ -1057,11 +1057,11 @@ namespace Domain.Vendas
         /// </summary>
         public string TipoCredPresIbsZfm
         {
-            get => tipo;
+            get => tipoCredPresIbsZfm;
             set
             {
-                if (string.Equals(tipo, value, StringComparison.Ordinal)) return;
-                tipo = value;
+                if (string.Equals(tipoCredPresIbsZfm, value, StringComparison.Ordinal)) return;
+                tipoCredPresIbsZfm = value;
                 ManageDirty(CamposIbsCbs.TipoCredPresIbsZfm);
             }
         }
@@ -1071,11 +1071,11 @@ namespace Domain.Vendas
         /// </summary>
         public decimal? ValorCredPresIbsZfm
         {
-            get => valor;
+            get => valorCredPresIbsZfm;
             set
             {
-                if (valor == value) return;
-                valor = value;
+                if (valorCredPresIbsZfm == value) return;
+                valorCredPresIbsZfm = value;
                 ManageDirty(CamposIbsCbs.ValorCredPresIbsZfm);
             }
         }
