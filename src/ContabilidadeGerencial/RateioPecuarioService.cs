@@ -131,7 +131,7 @@ namespace Domain.ContabilidadeGerencial
         var centroDestino = this.repositorio.CentrosDeCustos.Consulta(destino.IdCentroDeCusto);
         if (centroDestino == null) throw new Exception("Centro de custos " + destino.IdCentroDeCusto + " não encontrado!");
 
-        int htsNoLocalQtd = contagemDeLotesPorLocalDic.ContainsKey(destino.IdLocal) ? contagemDeLotesPorLocalDic[destino.IdLocal] : 1;
+        int quantidadeDeLotesNoLocal = contagemDeLotesPorLocalDic.ContainsKey(destino.IdLocal) ? contagemDeLotesPorLocalDic[destino.IdLocal] : 1;
 
         switch (rateio.Metodo)
         {
@@ -140,8 +140,8 @@ namespace Domain.ContabilidadeGerencial
             if (centroDestino.Capacidade == 0M) continue;
 
             var porcentagem = (origem.ValorARatear / capacidadeTotal);
-            partida.ValorDebito = porcentagem > 0M ? Math.Round((porcentagem * centroDestino.Capacidade.Value) / htsNoLocalQtd, 2) : (decimal?)null;
-            partida.ValorCredito = porcentagem < 0M ? Math.Round((-porcentagem * centroDestino.Capacidade.Value) / htsNoLocalQtd, 2) : (decimal?)null;
+            partida.ValorDebito = porcentagem > 0M ? Math.Round((porcentagem * centroDestino.Capacidade.Value) / quantidadeDeLotesNoLocal, 2) : (decimal?)null;
+            partida.ValorCredito = porcentagem < 0M ? Math.Round((-porcentagem * centroDestino.Capacidade.Value) / quantidadeDeLotesNoLocal, 2) : (decimal?)null;
             break;
 
           case "Produção":
@@ -149,8 +149,8 @@ namespace Domain.ContabilidadeGerencial
             if (centroDestino.QuantidadeProduzida == 0M) continue;
 
             porcentagem = (origem.ValorARatear / producaoTotal);
-            partida.ValorDebito = porcentagem > 0M ? Math.Round((porcentagem * centroDestino.QuantidadeProduzida.Value) / htsNoLocalQtd, 2) : (decimal?)null;
-            partida.ValorCredito = porcentagem < 0M ? Math.Round((-porcentagem * centroDestino.QuantidadeProduzida.Value) / htsNoLocalQtd, 2) : (decimal?)null;
+            partida.ValorDebito = porcentagem > 0M ? Math.Round((porcentagem * centroDestino.QuantidadeProduzida.Value) / quantidadeDeLotesNoLocal, 2) : (decimal?)null;
+            partida.ValorCredito = porcentagem < 0M ? Math.Round((-porcentagem * centroDestino.QuantidadeProduzida.Value) / quantidadeDeLotesNoLocal, 2) : (decimal?)null;
             break;
 
           case "Percentagem":
