@@ -216,12 +216,12 @@ namespace Domain.Compras
             RemoveNotasReferenciadas();
             if (notaDTO.NotasReferenciadas != null && notaDTO.NotasReferenciadas.Any())
             {
-                foreach (var notaDTO1 in notaDTO.NotasReferenciadas)
+                foreach (var notaReferenciadaDTO in notaDTO.NotasReferenciadas)
                 {
                     var notaReferenciada = new NotaReferenciada
                     {
-                        IdNotaDeFornecedorReferenciada = notaDTO1.IdNotaDeFornecedorReferenciada,
-                        IdNotaDeSaidaReferenciada = notaDTO1.IdNotaDeSaidaReferenciada
+                        IdNotaDeFornecedorReferenciada = notaReferenciadaDTO.IdNotaDeFornecedorReferenciada,
+                        IdNotaDeSaidaReferenciada = notaReferenciadaDTO.IdNotaDeSaidaReferenciada
                     };
                     AdicionaNotaReferenciada(notaReferenciada);
                 }
@@ -231,11 +231,11 @@ namespace Domain.Compras
         public void Valida()
         {
             var erros = new StringBuilder();
-            var mn50Anos = DateTime.Today.Year - 100;
-            var mx50Anos = DateTime.Today.Year + 100;
-            if (this.DataDeEmissao.Year < mn50Anos || this.DataDeEmissao.Year > mx50Anos)
+            var anoMinimo = DateTime.Today.Year - 100;
+            var anoMaximo = DateTime.Today.Year + 100;
+            if (this.DataDeEmissao.Year < anoMinimo || this.DataDeEmissao.Year > anoMaximo)
                 erros.AppendLine("Data de emissão inválida!");
-            if (this.DataDeEntrada.Year < mn50Anos || this.DataDeEntrada.Year > mx50Anos)
+            if (this.DataDeEntrada.Year < anoMinimo || this.DataDeEntrada.Year > anoMaximo)
                 erros.AppendLine("Data de entrada inválida!");
             if (this.DataDeEntrada > DateTime.Today)
                 erros.AppendLine("A data de entrada está no futuro!");
@@ -302,7 +302,7 @@ namespace Domain.Compras
                         erros.AppendLine($"A ordem de compra {ordem.Id} não é do fornecedor emitente da nota fiscal!");
             }
 
-            if (this.ManutencoesDeAtivoFixo.Any() && isHorimetroOrigatorio())
+            if (this.ManutencoesDeAtivoFixo.Any() && isHorimetroObrigatorio())
             {
                 var itensDoImobilizado = this.ManutencoesDeAtivoFixo;
                 var idImobilizados = itensDoImobilizado.Select(m => m.IdItemDeImobilizado.Value).Distinct().ToList();
@@ -352,7 +352,7 @@ namespace Domain.Compras
                 return repositorio.ParametrosDeSistema.ValorDeParametroAsBool("PERMITIR_VINCULACAO_DE_OC_PELA_RAIZ_DO_CNPJ");
             }
 
-            bool isHorimetroOrigatorio()
+            bool isHorimetroObrigatorio()
             {
                 return repositorio.ParametrosDeSistema.ValorDeParametroAsBool("HORIMETRO_OBRIGATORIO_MANUTENCOES");
             }
