@@ -33,7 +33,7 @@ namespace Domain.Financeiro
         {
             try
             {
-                var header = new RemessaDePagamentosDTO.CabecalhoDeArquivo
+                return new RemessaDePagamentosDTO.CabecalhoDeArquivo
                 {
                     CodigoDoBanco = this.arquivo.Cabecalho.Substring(0, 3).ToInt(),
                     CodigoDoLote = this.arquivo.Cabecalho.Substring(3, 4).ToInt(),
@@ -49,8 +49,6 @@ namespace Domain.Financeiro
                     CodigoRemessaRetorno = this.arquivo.Cabecalho.Substring(142, 1).ToInt(),
                     DataEHoraDaGeracao = this.arquivo.Cabecalho.Substring(143, 14).ToDateTime("ddMMyyyyHHmmss") ?? DateTime.Today
                 };
-
-                return header;
             }
             catch (Exception e)
             {
@@ -76,7 +74,7 @@ namespace Domain.Financeiro
             {
                 try
                 {
-                    var header = new RemessaDePagamentosDTO.LoteDeDepositos.CabecalhoDeLote
+                    return new RemessaDePagamentosDTO.LoteDeDepositos.CabecalhoDeLote
                     {
                         CodigoDoBanco = lote.Cabecalho.Substring(0, 3).ToInt(),
                         CodigoDoLote = lote.Cabecalho.Substring(3, 4).ToInt(),
@@ -95,8 +93,6 @@ namespace Domain.Financeiro
                         Historico = lote.Cabecalho.Substring(132, 10),
                         Ocorrencias = lote.Cabecalho.Substring(230, 10)
                     };
-
-                    return header;
                 }
                 catch (Exception e)
                 {
@@ -153,7 +149,7 @@ namespace Domain.Financeiro
             {
                 try
                 {
-                    var trailer = new RemessaDePagamentosDTO.LoteDeDepositos.RodapeDeLote
+                    return new RemessaDePagamentosDTO.LoteDeDepositos.RodapeDeLote
                     {
                         CodigoDoBanco = lote.Rodape.Substring(0, 3).ToInt(),
                         CodigoDoLote = lote.Rodape.Substring(3, 4).ToInt(),
@@ -162,8 +158,6 @@ namespace Domain.Financeiro
                         ValorDosPagamentos = lote.Rodape.Substring(23, 18).ToDecimal() / 100,
                         Ocorrencias = lote.Rodape.Substring(230, 10)
                     };
-
-                    return trailer;
                 }
                 catch (Exception e)
                 {
@@ -194,7 +188,7 @@ namespace Domain.Financeiro
             {
                 try
                 {
-                    var header = new RemessaDePagamentosDTO.LoteDeTransferenciasPix.CabecalhoDeLote
+                    return new RemessaDePagamentosDTO.LoteDeTransferenciasPix.CabecalhoDeLote
                     {
                         CodigoDoBanco = lote.Cabecalho.Substring(0, 3).ToInt(),
                         CodigoDoLote = lote.Cabecalho.Substring(3, 4).ToInt(),
@@ -213,8 +207,6 @@ namespace Domain.Financeiro
                         Historico = lote.Cabecalho.Substring(132, 10),
                         Ocorrencias = lote.Cabecalho.Substring(230, 10)
                     };
-
-                    return header;
                 }
                 catch (Exception e)
                 {
@@ -236,7 +228,7 @@ namespace Domain.Financeiro
                         if (detalheEsperado == "A")
                         {
                             detalheEsperado = "B";
-                            var transferenciaPixSegmentoA = new RemessaDePagamentosDTO.LoteDeTransferenciasPix.TransferenciaPix
+                            novoPix = new RemessaDePagamentosDTO.LoteDeTransferenciasPix.TransferenciaPix
                             {
                                 SegmentoA = new RemessaDePagamentosDTO.LoteDeTransferenciasPix.TransferenciaPixSegmentoA
                                 {
@@ -261,7 +253,6 @@ namespace Domain.Financeiro
                                     Ocorrencias = detalhe.Substring(230, 10)
                                 }
                             };
-                            novoPix = transferenciaPixSegmentoA;
                         }
                         else
                         {
@@ -297,7 +288,7 @@ namespace Domain.Financeiro
             {
                 try
                 {
-                    var trailer = new RemessaDePagamentosDTO.LoteDeTransferenciasPix.RodapeDeLote
+                    return new RemessaDePagamentosDTO.LoteDeTransferenciasPix.RodapeDeLote
                     {
                         CodigoDoBanco = lote.Rodape.Substring(0, 3).ToInt(),
                         CodigoDoLote = lote.Rodape.Substring(3, 4).ToInt(),
@@ -306,8 +297,6 @@ namespace Domain.Financeiro
                         ValorDosPagamentos = lote.Rodape.Substring(23, 18).ToDecimal() / 100,
                         Ocorrencias = lote.Rodape.Substring(230, 10)
                     };
-
-                    return trailer;
                 }
                 catch (Exception e)
                 {
@@ -339,7 +328,7 @@ namespace Domain.Financeiro
             {
                 try
                 {
-                    var header = new RemessaDePagamentosDTO.LoteDeTitulos.CabecalhoDeLote
+                    return new RemessaDePagamentosDTO.LoteDeTitulos.CabecalhoDeLote
                     {
                         CodigoDoBanco = lote.Cabecalho.Substring(0, 3).ToInt(),
                         CodigoDoLote = lote.Cabecalho.Substring(3, 4).ToInt(),
@@ -358,8 +347,6 @@ namespace Domain.Financeiro
                         Historico = lote.Cabecalho.Substring(132, 10),
                         Ocorrencias = lote.Cabecalho.Substring(230, 10)
                     };
-
-                    return header;
                 }
                 catch (Exception e)
                 {
@@ -411,7 +398,7 @@ namespace Domain.Financeiro
             {
                 try
                 {
-                    var trailer = new RemessaDePagamentosDTO.LoteDeTitulos.RodapeDeLote
+                    return new RemessaDePagamentosDTO.LoteDeTitulos.RodapeDeLote
                     {
                         CodigoDoBanco = lote.Rodape.Substring(0, 3).ToInt(),
                         CodigoDoLote = lote.Rodape.Substring(3, 4).ToInt(),
@@ -420,8 +407,6 @@ namespace Domain.Financeiro
                         ValorDosPagamentos = lote.Rodape.Substring(23, 18).ToDecimal() / 100,
                         Ocorrencias = lote.Rodape.Substring(230, 10)
                     };
-
-                    return trailer;
                 }
                 catch (Exception e)
                 {
@@ -434,7 +419,7 @@ namespace Domain.Financeiro
         {
             try
             {
-                var trailer = new RemessaDePagamentosDTO.RodapeDeArquivo
+                return new RemessaDePagamentosDTO.RodapeDeArquivo
                 {
                     CodigoDoBanco = this.arquivo.Rodape.Substring(0, 3).ToInt(),
                     CodigoDoLote = this.arquivo.Rodape.Substring(3, 4).ToInt(),
@@ -442,8 +427,6 @@ namespace Domain.Financeiro
                     QuantidadeDeLotes = this.arquivo.Rodape.Substring(17, 6).ToInt(),
                     QuantidadeDeRegistros = this.arquivo.Rodape.Substring(23, 6).ToInt()
                 };
-
-                return trailer;
             }
             catch (Exception e)
             {
